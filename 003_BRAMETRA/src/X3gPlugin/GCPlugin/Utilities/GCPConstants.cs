@@ -1,0 +1,13 @@
+namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
+{
+    public enum PELNEZAModule
+    {
+        Renderer_OSPRay
+    }
+
+    public enum PRJType
+    {
+        MAN,
+        OBX
+    }
+}
