@@ -34,8 +34,8 @@ namespace BRAMETRA.Logging.NLogger
 
             map[ LogLevel.Debug ] = NLog.LogLevel.Debug;
             map[ LogLevel.Error ] = NLog.LogLevel.Error;
-            map[ LogLevel.Info ] = NLog.LogLevel.Info;
-            map[ LogLevel.Warn ] = NLog.LogLevel.Warn;
+            map[ LogLevel.Information ] = NLog.LogLevel.Info;
+            map[ LogLevel.Warning ] = NLog.LogLevel.Warn;
 
             return map;
         }

@@ -1,4 +1,4 @@
-namespace BRAMETRA.PelvitorPlugin.GCPlugin.Properties {
+namespace BRAMETRA.X3gPlugin.GCPlugin.Properties {
     using System;
     
     
@@ -29,7 +29,7 @@ namespace BRAMETRA.PelvitorPlugin.GCPlugin.Properties {
         internal static global::System.Resources.ResourceManager ResourceManager {
             get {
                 if (object.ReferenceEquals(resourceMan, null)) {
-                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("BRAMETRA.PelvitorPlugin.GCPlugin.Properties.Resources", typeof(Resources).Assembly);
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("BRAMETRA.X3gPlugin.GCPlugin.Properties.Resources", typeof(Resources).Assembly);
                     resourceMan = temp;
                 }
                 return resourceMan;

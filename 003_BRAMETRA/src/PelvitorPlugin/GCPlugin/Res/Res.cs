@@ -1,8 +1,8 @@
 using System;
 using System.Linq;
-using BRAMETRA.PelvitorPlugin.GCPlugin.Res;
+using BRAMETRA.X3gPlugin.GCPlugin.Res;
 
-namespace BRAMETRA.PelvitorPlugin.GCPlugin.Res
+namespace BRAMETRA.X3gPlugin.GCPlugin.Res
 {
     class Res
     {

@@ -1,4 +1,4 @@
-using BRAMETRA.PelvitorPlugin.GCPlugin.Res;
+using BRAMETRA.X3gPlugin.GCPlugin.Res;
 
 using System.Collections;
 using System.Collections.Generic;
@@ -9,7 +9,7 @@ using System;
 
 using BRAMETRA.Logging;
 
-namespace BRAMETRA.PelvitorPlugin.GCPlugin.Utilities
+namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
 {
     public class PELNEZATreeViewOBX : TreeView
     {
@@ -522,13 +522,13 @@ namespace BRAMETRA.PelvitorPlugin.GCPlugin.Utilities
                     }
                 }
 
-                parentNode.Profile = (bFlag == true) ? PelvitorPlugin.GCPlugin.Res.Res.sMsg_ProfileVaries : firstProfile;
+                parentNode.Profile = (bFlag == true) ? X3gPlugin.GCPlugin.Res.Res.sMsg_ProfileVaries : firstProfile;
             }
 
             if (!bFlag)
                 return firstProfile;
 
-            return PelvitorPlugin.GCPlugin.Res.Res.sMsg_ProfileVaries;
+            return X3gPlugin.GCPlugin.Res.Res.sMsg_ProfileVaries;
         }
 
         public bool NodeContainsChild(TreeNode node, TreeNode child)

@@ -1,6 +1,6 @@
 using BRAMETRA.Logging;
-using BRAMETRA.PelvitorPlugin.GCPlugin.Res;
-using BRAMETRA.PelvitorPlugin.GCPlugin.Utilities;
+using BRAMETRA.X3gPlugin.GCPlugin.Res;
+using BRAMETRA.X3gPlugin.GCPlugin.Utilities;
 using NGettext;
 using System;
 using System.Collections;
@@ -9,7 +9,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
 
-namespace BRAMETRA.PelvitorPlugin.GCPlugin.Views
+namespace BRAMETRA.X3gPlugin.GCPlugin.Views
 {
     public partial class PELNEZAMain : Form
     {

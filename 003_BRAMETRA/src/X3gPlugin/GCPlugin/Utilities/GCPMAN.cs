@@ -5,7 +5,6 @@ using System.Xml.Linq;
 using System.Globalization;
 using System;
 
-using BRAMETRA.X3gPlugin.GCPlugin.Utilities.FileDataMaintenance;
 
 namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
 {

@@ -2,7 +2,7 @@ using BRAMETRA.X3gPlugin.GCPlugin.Res;
 using BRAMETRA.X3gPlugin.GCPlugin.Views;
 using IniParser;
 using IniParser.Model;
-using Planner;
+using static BRAMETRA.X3gPlugin.GCPlugin.Planner;
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -5,8 +5,6 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using BRAMETRA.Logging;
-using BRAMETRA.X3gPlugin.GCPlugin.Collections;
-using BRAMETRA.X3gPlugin.GCPlugin.Forms;
 
 namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
 {

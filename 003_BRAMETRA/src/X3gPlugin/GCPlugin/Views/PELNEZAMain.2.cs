@@ -5,7 +5,6 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using BRAMETRA.X3gPlugin.GCPlugin.Properties;
-using BRAMETRA.X3gPlugin.GCPlugin.Plugin.XGAgent;
 using BRAMETRA.X3gPlugin.GCPlugin.Res;
 using BRAMETRA.X3gPlugin.GCPlugin.Utilities;
 using ImageMagick;

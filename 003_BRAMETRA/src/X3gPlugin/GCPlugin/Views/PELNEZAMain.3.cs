@@ -10,7 +10,7 @@ using System.Net.NetworkInformation;
 using System.Threading.Tasks;
 using System.Timers;
 using System.Windows.Forms;
-using Planner;
+using static BRAMETRA.X3gPlugin.GCPlugin.Planner;
 using BRAMETRA.X3gPlugin.GCPlugin.Properties;
 using BRAMETRA.X3gPlugin.GCPlugin.Res;
 using BRAMETRA.X3gPlugin.GCPlugin.Utilities;

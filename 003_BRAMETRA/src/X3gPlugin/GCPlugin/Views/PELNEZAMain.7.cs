@@ -4,17 +4,11 @@ using System.Windows.Forms;
 
 using BRAMETRA.X3gPlugin.GCPlugin.Commands;
 using BRAMETRA.X3gPlugin.GCPlugin.Utilities;
-using BRAMETRA.X3gPlugin.GCPlugin.Views.MainForm;
-using BRAMETRA.X3gPlugin.GCPlugin.Views.IOSubForms;
 
 using X3g.Plugin;
 
 using L = BRAMETRA.Logging.LoggingFramework;
 using ILogger = BRAMETRA.Logging.ILogger;
-using static BRAMETRA.X3gPlugin.GCPlugin.Utilities.CommonMethods;
-using static BRAMETRA.X3gPlugin.GCPlugin.Utilities.Constants;
-using static BRAMETRA.X3gPlugin.GCPlugin.Utilities.PELNEZAImageConvert;
-using static BRAMETRA.X3gPlugin.GCPlugin.Upload.UploaderCoordinator;
 
 
 namespace BRAMETRA.X3gPlugin.GCPlugin.Views {

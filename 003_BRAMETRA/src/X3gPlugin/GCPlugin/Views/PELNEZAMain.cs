@@ -7,10 +7,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using BRAMETRA.X3gPlugin.GCPlugin.Properties;
 using BRAMETRA.X3gPlugin.GCPlugin.Res;
-using BRAMETRA.X3gPlugin.X3gPlugin.App;
 using BRAMETRA.X3gPlugin.GCPlugin.Utilities;
-using BRAMETRA.X3gPlugin.GCPlugin.Views.MainForm;
-using BRAMETRA.X3gPlugin.XDB;
 
 namespace BRAMETRA.X3gPlugin.GCPlugin.Views
 {

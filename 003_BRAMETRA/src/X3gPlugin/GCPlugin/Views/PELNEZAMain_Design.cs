@@ -7,9 +7,6 @@ using System.Xml.XPath;
 using System.Collections.Generic;
 using System.ComponentModel;
 
-using BRAMETRA.X3gPlugin.GCPlugin.Controllers;
-using BRAMETRA.X3gPlugin.GCPlugin.Services;
-using BRAMETRA.X3gPlugin.GCPlugin.Models;
 using BRAMETRA.X3gPlugin.GCPlugin.Properties;
 
 #endregion
