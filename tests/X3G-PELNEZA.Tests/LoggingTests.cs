@@ -1,0 +1,85 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Text;
+
+using BRAMETRA.Logging;
+using Xunit;
+
+namespace X3GPELNEZA.Tests
+{
+    /// <summary>
+    /// Tests that change the process-wide logging state (LoggingFramework, Trace listeners, NLog's LogManager) run in this
+    /// collection, one at a time and never beside another collection.
+    /// </summary>
+    [CollectionDefinition(Name, DisableParallelization = true)]
+    public class LoggingStateCollection
+    {
+        public const string Name = "Logging state";
+    }
+
+    [Collection(LoggingStateCollection.Name)]
+    public class LoggingTests
+    {
+        /// <summary>
+        /// Collects the lines written to the trace.
+        /// </summary>
+        private class LineListener : TraceListener
+        {
+            private readonly StringBuilder current = new StringBuilder();
+
+            public readonly List<string> Lines = new List<string>();
+
+            public override void Write(string message)
+            {
+                current.Append(message);
+            }
+
+            public override void WriteLine(string message)
+            {
+                Lines.Add(current.Append(message).ToString());
+                current.Clear();
+            }
+        }
+
+        [Fact]
+        public void TraceLoggersWriteLabeledLinesPerNameAndDebugIsSilent()
+        {
+            var listener = new LineListener();
+            Trace.Listeners.Add(listener);
+            try
+            {
+                LoggingFramework.Initialize(new TraceLoggerFactory());
+                ILogger logger = LoggingFramework.GetLogger("LoggingTests.Category");
+                Assert.Same(logger, LoggingFramework.GetLogger("LoggingTests.Category"));
+                Assert.NotSame(logger, LoggingFramework.GetLogger("LoggingTests.Other"));
+
+                logger.LogInfo("{0} of {1}", 1.5, "two");
+                logger.LogWarning("careful");
+                logger.LogError("failed at {0:0.00}", 2.25);
+                logger.LogDebug("not shown");
+                ((ILogger)null).LogError("without logger");
+
+                Assert.Equal(new[]
+                    {
+                        "LoggingTests.Category: Information: 1.5 of two",
+                        "LoggingTests.Category: Warning: careful",
+                        "LoggingTests.Category: Error: failed at 2.25",
+                        "NULL-LoggerFallback: Error: without logger"
+                    },
+                    listener.Lines.FindAll(l => l.StartsWith("LoggingTests.") || l.StartsWith("NULL-LoggerFallback")));
+            }
+            finally
+            {
+                Trace.Listeners.Remove(listener);
+                LoggingFramework.Initialize(new TraceLoggerFactory());
+            }
+        }
+
+        [Fact]
+        public void InitializeRefusesNull()
+        {
+            Assert.Throws<ArgumentNullException>(() => LoggingFramework.Initialize(null));
+        }
+    }
+}
