@@ -165,7 +165,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin
 
         public static void SaveObxFileToExportDir()
         {
-            if (PluginMain.AppSettings.ProjectType != PRJType.PforEVE)
+            if (PluginMain.AppSettings.ProjectType != PRJType.MAN)
             {
                 string projectFile = PluginMain.AppSettings.ProjectFile;
                 string dst = PluginMain.AppSettings.ExportPath;
@@ -221,7 +221,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin
             string exportedFileName = string.Empty;
 
             // create the file name by the parameters
-            if (PluginMain.AppSettings.ProjectType == PRJType.PforEVE)
+            if (PluginMain.AppSettings.ProjectType == PRJType.MAN)
             {
                 string nameSuffix = profile.Name + "-" + viewFromName;
 
@@ -445,9 +445,9 @@ namespace BRAMETRA.X3gPlugin.GCPlugin
             using (Stream memoryStream = new MemoryStream())
             {
                 if (profile.ImageFormat == 0)
-                    bmp.ToStream(memoryStream, ImageFormat.Jpeg);
+                    bmp.ToStream(memoryStream, ImageFormat.JPG);
                 else if (profile.ImageFormat == 1)
-                    bmp.ToStream(memoryStream, ImageFormat.Png);
+                    bmp.ToStream(memoryStream, ImageFormat.PNG);
                 if (File.Exists(imageName)) File.Delete(imageName);
                 using (FileStream file = new FileStream(imageName, FileMode.Create))
                 {

@@ -206,7 +206,11 @@ namespace BRAMETRA.X3gPlugin.GCPlugin
                     SetDLM();
                 }
 
-                if (FCIGLicense.IsPluginLicensed)
+                if (FCIGLicense.IsPluginLicensed && !string.IsNullOrEmpty(pArguments))
+                {
+                    ExportSilentFile(pArguments);
+                }
+                else if (FCIGLicense.IsPluginLicensed)
                 {
                     OpenGCWindow();
                 }
@@ -384,6 +388,21 @@ namespace BRAMETRA.X3gPlugin.GCPlugin
                 {
                     pelnezaDlg.BringToFront();
                 }
+            }
+        }
+
+        private void ExportSilentFile(string pArguments)
+        {
+            string silentFile = ExportSilent.ParseParameters(pArguments)[0];
+            if (Directory.Exists(silentFile))
+            {
+                silentFile = Path.Combine(silentFile, mExportSilentFile);
+            }
+
+            foreach (CreatorProfile crProfile in ExportSilent.ReadConfigFile(silentFile))
+            {
+                ExportSilent.LogProfileDetails(crProfile);
+                ExportSilent.ExportSelectionForArticleSilent(crProfile);
             }
         }
 

@@ -127,7 +127,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
 
         private void SetConfigRec(GCPManOBX obj, string profile)
         {
-            obj.Profile = profile;
+            obj.Config = profile;
 
             if (obj.hasChildrens)
             {
@@ -221,6 +221,104 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
             newprofile.Option = selectedConfig.Option;
 
             PluginMain.FProfileManager.SaveConfig(newprofile);
+        }
+
+        private void SaveConfigProperties()
+        {
+            GCPConfigs config = PluginMain.FProfileManager.LoadConfig(comboBox_Config.Text);
+            if (config == null)
+                return;
+
+            List<string> properties = new List<string>();
+            List<string> values = new List<string>();
+            foreach (ListViewItem item in objectList_PropTraversal.Items)
+            {
+                var prop = (PropsObjInfos)item.Tag;
+                properties.Add(prop.prop);
+                values.Add("\"" + prop.propValue + "\"");
+            }
+
+            config.Properties = string.Join(",", properties);
+            config.PropValues = string.Join(",", values);
+            SaveConfig(config);
+        }
+
+        private void SaveConfigOption(string option)
+        {
+            GCPConfigs config = PluginMain.FProfileManager.LoadConfig(comboBox_Config.Text);
+            if (config == null)
+                return;
+
+            config.Option = option;
+            SaveConfig(config);
+        }
+
+        private void comboBox_Config_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            selectedConfig = PluginMain.FProfileManager.LoadConfig(comboBox_Config.Text);
+
+            if (PluginMain.AppSettings.ProjectType == PRJType.MAN && pelnezaTVMAN != null)
+            {
+                SetConfig(pelnezaTVMAN.SelectedNodes, selectedConfig);
+                pelnezaTVMAN.Invalidate();
+            }
+            else if (PluginMain.AppSettings.ProjectType == PRJType.OBX && pelnezaTVOBX != null)
+            {
+                SetConfig(pelnezaTVOBX.SelectedNodes, selectedConfig);
+                pelnezaTVOBX.Invalidate();
+            }
+            else
+            {
+                GetConfig(selectedConfig);
+            }
+
+            if (PluginMain.AppSettings.IsProjectOpened())
+            {
+                UpdateUI();
+                UpdateUI_SetProjectName();
+            }
+        }
+
+        private void objectList_Prop_ItemDrag(object sender, ItemDragEventArgs e)
+        {
+            objectList_Prop.DoDragDrop(objectList_Prop.SelectedItems.Cast<ListViewItem>().Select(item => (PropsObjInfos)item.Tag).ToList(), DragDropEffects.Copy);
+        }
+
+        private void objectList_PropTraversal_DragOver(object sender, DragEventArgs e)
+        {
+            e.Effect = e.Data.GetDataPresent(typeof(List<PropsObjInfos>)) ? DragDropEffects.Copy : DragDropEffects.None;
+        }
+
+        private void objectList_PropTraversal_DragDrop(object sender, DragEventArgs e)
+        {
+            var props = (List<PropsObjInfos>)e.Data.GetData(typeof(List<PropsObjInfos>));
+            var known = objectList_PropTraversal.Items.Cast<ListViewItem>().Select(item => ((PropsObjInfos)item.Tag).prop).ToList();
+            SetPropsObjectsToListView(objectList_PropTraversal, props.Where(prop => !known.Contains(prop.prop)).ToList());
+            SaveConfigProperties();
+        }
+
+        private void objectList_PropTraversal_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode != Keys.Delete)
+                return;
+
+            foreach (ListViewItem item in objectList_PropTraversal.SelectedItems)
+            {
+                objectList_PropTraversal.Items.Remove(item);
+            }
+            SaveConfigProperties();
+        }
+
+        private void radioButton_Included_CheckedChanged(object sender, EventArgs e)
+        {
+            if (radioButton_Included.Checked)
+                SaveConfigOption("0");
+        }
+
+        private void radioButton_Excluded_CheckedChanged(object sender, EventArgs e)
+        {
+            if (radioButton_Excluded.Checked)
+                SaveConfigOption("1");
         }
 
         private void UpdateUI()

@@ -554,6 +554,8 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Commands
                 {
                     imageFileName = imageFileName + "-" + strFormatedVarCode;
                 }
+
+                System.Threading.Tasks.Task.Run(() => Export.ExportImage(pathExport, profile, _pictureDBEntities, imageFileName)).Wait();
             }
             else
             {

@@ -392,7 +392,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
         /// </summary>
         /// <param name="man"></param>
         /// <returns></returns>
-        private string GetManufacturerName(string man)
+        public string GetManufacturerName(string man)
         {
             var result = string.Empty;
 

@@ -13,6 +13,7 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using X3g.Plugin;
+using MessageBox = System.Windows.Forms.MessageBox;
 using X3g.Plugin.Articles;
 
 namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities

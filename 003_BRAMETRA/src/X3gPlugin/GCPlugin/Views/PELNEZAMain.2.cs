@@ -9,6 +9,7 @@ using BRAMETRA.X3gPlugin.GCPlugin.Res;
 using BRAMETRA.X3gPlugin.GCPlugin.Utilities;
 using ImageMagick;
 using X3g.Plugin;
+using MessageBox = System.Windows.Forms.MessageBox;
 
 namespace BRAMETRA.X3gPlugin.GCPlugin.Views
 {
@@ -280,7 +281,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
 
             if (PluginMain.AppSettings.InsertArticle2D)
             {
-                PluginMain.artGeoMode = ArticleGeometryMode.Dim2D;
+                PluginMain.artGeoMode = ArticleGeometryMode.ShowAs2DArticle;
             }
 
             BuildMenu(menuStripGC);

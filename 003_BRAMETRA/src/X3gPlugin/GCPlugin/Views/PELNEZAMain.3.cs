@@ -11,6 +11,7 @@ using System.Threading.Tasks;
 using System.Timers;
 using System.Windows.Forms;
 using static BRAMETRA.X3gPlugin.GCPlugin.Planner;
+using MessageBox = System.Windows.Forms.MessageBox;
 using BRAMETRA.X3gPlugin.GCPlugin.Properties;
 using BRAMETRA.X3gPlugin.GCPlugin.Res;
 using BRAMETRA.X3gPlugin.GCPlugin.Utilities;

@@ -13,6 +13,7 @@ using BRAMETRA.X3gPlugin.GCPlugin.Views;
 using ImageMagick;
 using Microsoft.Win32;
 using X3g.Plugin;
+using MessageBox = System.Windows.Forms.MessageBox;
 
 namespace BRAMETRA.X3gPlugin.GCPlugin.Views
 {
@@ -500,7 +501,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
             {
                 // if the user wants to use the new profile, he has to assign to an article
                 var profileAssignedToArticles = new List<string>();
-                if (PluginMain.AppSettings.ProjectType == PRJType.Project)
+                if (PluginMain.AppSettings.ProjectType == PRJType.MAN)
                 {
                     foreach (GCPMan articleSettings in PluginMain.listAllCatalogsInTree)
                     {

@@ -10,6 +10,7 @@ using BRAMETRA.X3gPlugin.GCPlugin.Res;
 using BRAMETRA.X3gPlugin.GCPlugin.Views;
 using System.Drawing;
 using X3g.Plugin;
+using MessageBox = System.Windows.Forms.MessageBox;
 
 namespace BRAMETRA.X3gPlugin.GCPlugin.Views
 {
@@ -182,7 +183,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
             profile.UpCamera = up;
             profile.YMagCamera = camera.YMag;
             profile.FovCamera = camera.Fov;
-            if(camera.Projection == CameraProjection.CameraOrthographic) {
+            if(camera.Projection == CameraProjection.Orthographic) {
                 profile.Orthographic = true;
             } else {
                 profile.Orthographic = false;
@@ -390,7 +391,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
             {
                 CameraEntity camera = Planner.Document.Cameras.GetCameraByName(selectedProfile.CameraName);
                 if(camera != null) {
-                    if (camera.Projection == CameraProjection.CameraOrthographic)
+                    if (camera.Projection == CameraProjection.Orthographic)
                     {
                         selectedProfile.Orthographic = true;
                         checkBox_Orthographic.Checked = true;

@@ -17,6 +17,7 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 using X3g.Plugin;
+using MessageBox = System.Windows.Forms.MessageBox;
 using X3g.Plugin.Articles;
 using DataColumn = System.Data.DataColumn;
 
@@ -67,6 +68,41 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
 
         private void UpdateConfigName(string oldName, string newName)
         {
+            switch (PluginMain.AppSettings.ProjectType)
+            {
+                case PRJType.MAN:
+                    if (pelnezaTVMAN.Filtered)
+                    {
+                        pelnezaTVMAN.RestoreTree();
+                    }
+
+                    foreach (GCPMan obj in pelnezaTVMAN.Objects)
+                    {
+                        if (obj.Config == oldName)
+                        {
+                            obj.Config = newName;
+                        }
+                    }
+
+                    pelnezaTVMAN.Invalidate();
+                    break;
+                case PRJType.OBX:
+                    if (pelnezaTVOBX.Filtered)
+                    {
+                        pelnezaTVOBX.RestoreTree();
+                    }
+
+                    foreach (GCPManOBX obj in pelnezaTVOBX.Objects)
+                    {
+                        if (obj.Config == oldName)
+                        {
+                            obj.Config = newName;
+                        }
+                    }
+
+                    pelnezaTVOBX.Invalidate();
+                    break;
+            }
         }
 
         private void PrepareCatalogForSave()
@@ -161,6 +197,32 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
             Utils.SetOutlineColor(e, pictureBox_Preview.ClientRectangle);
         }
 
+        private void panel_PropTraversal_Paint(object sender, PaintEventArgs e)
+        {
+            Utils.SetOutlineColor(e, panel_PropTraversal.ClientRectangle);
+        }
+
+        private void panel_Props_Paint(object sender, PaintEventArgs e)
+        {
+            Utils.SetOutlineColor(e, panel_Props.ClientRectangle);
+        }
+
+        private void panelGC_Paint(object sender, PaintEventArgs e)
+        {
+        }
+
+        private void pnl_Filter_Paint(object sender, PaintEventArgs e)
+        {
+        }
+
+        private void pnl_PELNEZATreeView_Paint(object sender, PaintEventArgs e)
+        {
+        }
+
+        private void pnl_PELNEZATreeView_MouseMove(object sender, MouseEventArgs e)
+        {
+        }
+
         #endregion
 
         #region "Menu Properties Item"
@@ -246,7 +308,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
                 // change label text
                 lbl_PropConfiguration.Text = Res.Res.sMsg_ArticleProperties;
                 lbl_PropConfiguration.Refresh();
-                System.Windows.MessageBox.Show("ERROR creating article!" + Environment.NewLine + "Please check log file.");
+                System.Windows.Forms.MessageBox.Show("ERROR creating article!" + Environment.NewLine + "Please check log file.");
             }
         }
 

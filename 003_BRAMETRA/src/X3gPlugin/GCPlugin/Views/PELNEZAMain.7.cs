@@ -53,6 +53,49 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views {
         // for status display
         delegate void SetStatusText(GCPMan obj, int actualVal, int maxVal);
         static bool bExportCanStart = false;
+
+        #region Progress timer
+
+        /// <summary>
+        /// Starts the timer that shows the render progress in the main window
+        /// </summary>
+        public static void StartTimerProgress()
+        {
+            timer.Start();
+        }
+
+        /// <summary>
+        /// Shows the rendered image and the status of the export each second (runs off the UI thread)
+        /// </summary>
+        private void Timer_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
+        {
+            if (!IsHandleCreated || IsDisposed)
+                return;
+
+            Rendering render = PluginMain.AppSettings.Render;
+
+            if (!string.IsNullOrEmpty(render.RenderedImgName))
+            {
+                SetProgress setProgress = new SetProgress(UpdateUI_RenderedImage);
+                Invoke(setProgress, new object[] { render.RenderedImgName });
+            }
+
+            if (render.CurrentObj != null && render.ArticlesMax > 0)
+            {
+                SetStatusText setStatusText = new SetStatusText(UpdateUI_Progress);
+                Invoke(setStatusText, new object[] { render.CurrentObj, render.ArticlesActual, render.ArticlesMax });
+            }
+        }
+
+        private void UpdateUI_RenderedImage(string imgName)
+        {
+            if (System.IO.File.Exists(imgName))
+            {
+                Utils.SetImage(pictureBox_Preview, lbl_Resolution, imgName);
+            }
+        }
+
+        #endregion
         
         #region UserControls and -variables
 
