@@ -1,0 +1,333 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+
+using Xunit;
+
+using BRAMETRA.X3gPlugin.GCPlugin;
+using BRAMETRA.X3gPlugin.GCPlugin.Res;
+using BRAMETRA.X3gPlugin.GCPlugin.Utilities;
+using BRAMETRA.X3gPlugin.GCPlugin.Views;
+
+namespace X3GPELNEZA.Tests
+{
+    /// <summary>
+    /// Projects through the main window: new manufacturer and OBX projects on the host stand-in's sample catalog,
+    /// save as, close, open (dialog and recent list), the tree's commands and its search.
+    /// </summary>
+    [Collection(PluginHost.Collection)]
+    public class ProjectTests
+    {
+        private static readonly string SampleObx = Path.Combine(Path.GetDirectoryName(typeof(ProjectTests).Assembly.Location), "Data", "sample.obx");
+
+        [Fact]
+        public void NewManufacturerProjectShowsManufacturerProgramsAndArticlesWithCounts()
+        {
+            PluginHost.Run(() =>
+            {
+                PELNEZAMain window = NewProject(PRJType.MAN);
+
+                TreeNode root = PELNEZAMain.pelnezaTVMAN.Root;
+                Assert.True(((GCPMan)root.Tag).isManufacturer);
+                Assert.Equal("Brametra", root.Text);
+                Assert.Equal(2, ((GCPMan)root.Tag).GetChildrens.Count);
+                Assert.Equal(new[] { "chair (Chairs)", "desk (Desks)" }, Texts(root.Nodes));
+                Assert.Equal(new[] { 2, 3 }, root.Nodes.Cast<TreeNode>().Select(node => ((GCPMan)node.Tag).GetChildrens.Count));
+                Assert.Equal(new[] { "C10", "C20" }, Texts(root.Nodes[0].Nodes));
+                Assert.Equal(new[] { "D100", "D140", "D180" }, Texts(root.Nodes[1].Nodes));
+                Assert.All(PluginMain.manCatalogsToSave, article => Assert.Equal("BRA", article.manufacturerId));
+
+                PluginHost.CloseMainWindow();
+            });
+        }
+
+        [Fact]
+        public void NewObxProjectShowsTheFoldersAndArticlesOfTheFile()
+        {
+            PluginHost.Run(() =>
+            {
+                PELNEZAMain window = NewProject(PRJType.OBX);
+
+                TreeNodeCollection folders = PELNEZAMain.pelnezaTVOBX.Nodes;
+                Assert.Equal(new[] { "Office", "Meeting" }, Texts(folders));
+                Assert.Equal(new[] { "Desk 140", "Office chair" }, Texts(folders[0].Nodes));
+                Assert.Equal(new[] { "Desk 180", "Visitor chair", "Visitor chair" }, Texts(folders[1].Nodes));
+                GCPManOBX desk = (GCPManOBX)folders[0].Nodes[0].Tag;
+                Assert.Equal("brametra", desk.manufacturer);
+                Assert.Equal("desk", desk.program);
+                Assert.Equal("Top=oak;Frame=black", desk.varCode);
+
+                PluginHost.CloseMainWindow();
+            });
+        }
+
+        [Fact]
+        public void SaveAsCloseAndOpenRestoreTheManufacturerTree()
+        {
+            PluginHost.Run(() =>
+            {
+                PELNEZAMain window = NewProject(PRJType.MAN);
+                PELNEZATreeViewMAN tree = PELNEZAMain.pelnezaTVMAN;
+                TreeNode chairs = tree.Root.Nodes[0];
+                TreeNode desks = tree.Root.Nodes[1];
+
+                // uncheck D100 by its check box, give C10 another profile and D140 a config
+                PluginHost.Call(tree, "PELNEZATreeViewMAN_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(desks.Nodes[0], MouseButtons.Left, 1, 70, desks.Nodes[0].Bounds.Y));
+                tree.SelectedNodes = new ArrayList { chairs.Nodes[0] };
+                PluginHost.Field<ComboBox>(window, "comboBox_Profile").SelectedItem = PluginMain.predefinedProfiles[2];
+                PluginMain.FProfileManager.CreateConfigFrom(new GCPConfigs { Name = "Top in oak" }, string.Empty);
+                ComboBox configs = PluginHost.Field<ComboBox>(window, "comboBox_Config");
+                configs.Items.Add("Top in oak");
+                tree.SelectedNodes = new ArrayList { desks.Nodes[1] };
+                configs.SelectedItem = "Top in oak";
+                tree.colCatalogs.Width = 333;
+                string[] before = Dump(tree.Nodes);
+                Assert.Contains(before, line => line.StartsWith("brametra/desk/D100 checked=False"));
+                Assert.Contains("brametra/chair/C10 checked=True profile=" + PluginMain.predefinedProfiles[2] + " config=", before);
+                Assert.Contains("brametra/desk/D140 checked=True profile=" + PluginMain.predefinedProfiles[0] + " config=Top in oak", before);
+
+                string file = Path.Combine(PluginHost.Root, "Projects", "man-" + Guid.NewGuid().ToString("N") + ".pelneza");
+                AnswerFileDialog(file);
+                ClickMenu(window, 3);
+                Assert.True(File.Exists(file));
+                using (ZipArchive zip = ZipFile.OpenRead(file))
+                {
+                    Assert.Contains(PluginMain.catalogFile, zip.Entries.Select(entry => entry.FullName));
+                    Assert.Contains(PluginMain.catalogLayoutFile, zip.Entries.Select(entry => entry.FullName));
+                }
+
+                ClickMenu(window, 4);
+                Assert.Null(PELNEZAMain.pelnezaTVMAN);
+                Assert.Equal(Res.sMsg_Project_NoProject, PluginHost.Field<Label>(window, "label_Project").Text);
+
+                // open by the dialog
+                AnswerFileDialog(file);
+                ClickMenu(window, 1);
+                WaitForManufacturerTree();
+                Assert.Equal(before, Dump(PELNEZAMain.pelnezaTVMAN.Nodes));
+                Assert.Equal(333, PELNEZAMain.pelnezaTVMAN.colCatalogs.Width);
+                Assert.Contains("Top in oak", PluginHost.Field<ComboBox>(window, "comboBox_Config").Items.Cast<string>());
+
+                // open from the recent list
+                ClickMenu(window, 4);
+                Assert.Null(PELNEZAMain.pelnezaTVMAN);
+                ToolStripMenuItem open = (ToolStripMenuItem)PluginHost.Field<MenuStrip>(window, "menuStripGC").Items[1];
+                open.DropDownItems.Cast<ToolStripItem>().First(item => item.Text == file).PerformClick();
+                WaitForManufacturerTree();
+                Assert.Equal(before, Dump(PELNEZAMain.pelnezaTVMAN.Nodes));
+                Assert.Equal(file, PluginMain.AppSettings.ProjectFile);
+
+                PluginHost.CloseMainWindow();
+            });
+        }
+
+        [Fact]
+        public void SaveAsCloseAndOpenRestoreTheObxTree()
+        {
+            PluginHost.Run(() =>
+            {
+                PELNEZAMain window = NewProject(PRJType.OBX);
+                PELNEZATreeViewOBX tree = PELNEZAMain.pelnezaTVOBX;
+                TreeNode chair = tree.Nodes[1].Nodes[2];
+                PluginHost.Call(tree, "PELNEZATreeViewOBX_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(chair, MouseButtons.Left, 1, 50, chair.Bounds.Y));
+                Assert.False(((GCPManOBX)chair.Tag).isChecked);
+                string[] before = Dump(tree.Nodes);
+
+                string file = Path.Combine(PluginHost.Root, "Projects", "obx-" + Guid.NewGuid().ToString("N") + ".pelneza");
+                AnswerFileDialog(file);
+                ClickMenu(window, 3);
+                ClickMenu(window, 4);
+                Assert.Null(PELNEZAMain.pelnezaTVOBX);
+
+                AnswerFileDialog(file);
+                ClickMenu(window, 1);
+                Assert.Equal(PRJType.OBX, PluginMain.AppSettings.ProjectType);
+                Assert.Equal(before, Dump(PELNEZAMain.pelnezaTVOBX.Nodes));
+
+                PluginHost.CloseMainWindow();
+            });
+        }
+
+        [Fact]
+        public void CheckAllUncheckAllExpandAndCollapseTheTree()
+        {
+            PluginHost.Run(() =>
+            {
+                PELNEZAMain window = NewProject(PRJType.MAN);
+                PELNEZATreeViewMAN tree = PELNEZAMain.pelnezaTVMAN;
+                List<GCPMan> all = tree.Objects.Cast<GCPMan>().ToList();
+                List<TreeNode> nodes = Nodes(tree.Nodes).ToList();
+
+                PluginHost.Call(window, "TStripMenuItemUnCheckAll_Click", null, EventArgs.Empty);
+                Assert.All(all, obj => Assert.False(obj.isChecked));
+                PluginHost.Call(window, "TStripMenuItemCheckAll_Click", null, EventArgs.Empty);
+                Assert.All(all, obj => Assert.True(obj.isChecked));
+
+                PluginHost.Call(window, "TStripMenuItemExpandAll_Click", null, EventArgs.Empty);
+                Assert.All(nodes.Where(node => node.Nodes.Count > 0), node => Assert.True(node.IsExpanded));
+                PluginHost.Call(window, "TStripMenuItemCollapseAll_Click", null, EventArgs.Empty);
+                Assert.All(nodes.Where(node => node.Nodes.Count > 0), node => Assert.False(node.IsExpanded));
+
+                PluginHost.CloseMainWindow();
+            });
+        }
+
+        [Fact]
+        public void SearchFiltersTheTreeAndResetBringsItBack()
+        {
+            PluginHost.Run(() =>
+            {
+                PELNEZAMain window = NewProject(PRJType.MAN);
+                string[] all = Dump(PELNEZAMain.pelnezaTVMAN.Nodes);
+                TextBox search = PluginHost.Field<TextBox>(window, "txt_Search");
+
+                search.Text = "D1";
+                PluginHost.Field<Button>(window, "btn_Search").PerformClick();
+                Assert.True(PELNEZAMain.pelnezaTVMAN.Filtered);
+                Assert.Equal(new[] { "desk (Desks)" }, Texts(PELNEZAMain.pelnezaTVMAN.Root.Nodes));
+                Assert.Equal(new[] { "D100", "D140", "D180" }, Texts(PELNEZAMain.pelnezaTVMAN.Root.Nodes[0].Nodes));
+
+                PluginHost.Field<Button>(window, "btn_Reset").PerformClick();
+                Assert.False(PELNEZAMain.pelnezaTVMAN.Filtered);
+                Assert.Equal(string.Empty, search.Text);
+                Assert.Equal(all, Dump(PELNEZAMain.pelnezaTVMAN.Nodes));
+
+                PluginHost.CloseMainWindow();
+            });
+        }
+
+        [Fact]
+        public void SearchWithEmptyTextLeavesTheTree()
+        {
+            PluginHost.Run(() =>
+            {
+                PELNEZAMain window = NewProject(PRJType.MAN);
+                string[] all = Dump(PELNEZAMain.pelnezaTVMAN.Nodes);
+
+                PluginHost.Field<TextBox>(window, "txt_Search").Text = string.Empty;
+                PluginHost.Field<Button>(window, "btn_Search").PerformClick();
+                Assert.False(PELNEZAMain.pelnezaTVMAN.Filtered);
+                Assert.Equal(all, Dump(PELNEZAMain.pelnezaTVMAN.Nodes));
+
+                PluginHost.CloseMainWindow();
+            });
+        }
+
+        [Fact]
+        public void SelectManGivesTheIndexOfTheChosenManufacturer()
+        {
+            PluginHost.Run(() =>
+            {
+                using (SelectMan dialog = new SelectMan())
+                {
+                    dialog.LoadManList(new List<KeyValuePair<string, string>> { new KeyValuePair<string, string>("brametra", "Brametra"), new KeyValuePair<string, string>("lumaro", "Lumaro Lighting") });
+                    PluginHost.Reset();
+                    PluginHost.Dialogs = form =>
+                    {
+                        PluginHost.Field<ListBox>(form, "listBox_Man").SelectedIndex = 1;
+                        PluginHost.Field<Button>(form, "btn_Ok").PerformClick();
+                    };
+                    Assert.Equal(DialogResult.OK, dialog.ShowDialog());
+                    Assert.Equal(1, dialog.GetSelectedManKey());
+                    Assert.Equal("Lumaro Lighting (lumaro)", PluginHost.Field<ListBox>(dialog, "listBox_Man").SelectedItem);
+                }
+            });
+        }
+
+        #region Helpers
+
+        /// <summary> Opens the main window and makes a new project of the type through the menu, answering its dialogs. </summary>
+        private static PELNEZAMain NewProject(PRJType type)
+        {
+            PluginHost.Reset();
+            PELNEZAMain window = PluginHost.OpenMainWindow();
+            PluginHost.Dialogs = form =>
+            {
+                if (form is SelectPrjType)
+                {
+                    PluginHost.Field<RadioButton>(form, type == PRJType.MAN ? "radioButton_Manufacturer" : "radioButton_Dealer").Checked = true;
+                    PluginHost.Field<Button>(form, "btn_Ok").PerformClick();
+                }
+                else
+                {
+                    AnswerFileDialog(form, SampleObx);
+                }
+            };
+            ClickMenu(window, 0);
+            PluginHost.Dialogs = null;
+            if (type == PRJType.MAN)
+            {
+                WaitForManufacturerTree();
+            }
+            return window;
+        }
+
+        private static void ClickMenu(PELNEZAMain window, int index)
+        {
+            PluginHost.Field<MenuStrip>(window, "menuStripGC").Items[index].PerformClick();
+        }
+
+        /// <summary> Answers the next file dialog with the file. </summary>
+        private static void AnswerFileDialog(string file)
+        {
+            PluginHost.Dialogs = form => AnswerFileDialog(form, file);
+        }
+
+        private static void AnswerFileDialog(Form form, string file)
+        {
+            FieldInfo owner = form.GetType().GetField("owner", BindingFlags.NonPublic | BindingFlags.Instance);
+            FileDialog dialog = owner == null ? null : owner.GetValue(form) as FileDialog;
+            if (dialog == null) return;
+            ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog)).Text = file;
+            ((Button)typeof(FileDialog).GetField("openSaveButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog)).PerformClick();
+        }
+
+        /// <summary> The manufacturer tree is filled in the background: waits for it. </summary>
+        private static void WaitForManufacturerTree()
+        {
+            DateTime end = DateTime.Now.AddSeconds(30);
+            while (PELNEZAMain.pelnezaTVMAN == null || PELNEZAMain.pelnezaTVMAN.Nodes.Count == 0 || PELNEZAMain.pelnezaTVMAN.Nodes[0].Tag == null || !PELNEZAMain.pelnezaTVMAN.Enabled)
+            {
+                Assert.True(DateTime.Now < end, "the manufacturer tree was not filled");
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+        }
+
+        private static IEnumerable<TreeNode> Nodes(TreeNodeCollection nodes)
+        {
+            return nodes.Cast<TreeNode>().SelectMany(node => new[] { node }.Concat(Nodes(node.Nodes)));
+        }
+
+        private static string[] Texts(TreeNodeCollection nodes)
+        {
+            return nodes.Cast<TreeNode>().Select(node => node.Text).ToArray();
+        }
+
+        /// <summary> Each node as its path, check state, profile and config. </summary>
+        private static string[] Dump(TreeNodeCollection nodes)
+        {
+            return Nodes(nodes).Select(node =>
+            {
+                GCPMan man = node.Tag as GCPMan;
+                if (man != null)
+                {
+                    // a manufacturer or program shows the profile and config of its articles
+                    if (!man.isArticle)
+                        return (man.isManufacturer ? man.manufacturer : man.manufacturer + "/" + man.program) + " checked=" + man.isChecked;
+                    return man.manufacturer + "/" + man.program + "/" + man.article + " checked=" + man.isChecked + " profile=" + man.Profile + " config=" + man.Config;
+                }
+                GCPManOBX obx = (GCPManOBX)node.Tag;
+                return node.FullPath + " " + obx.basketId + " checked=" + obx.isChecked + " profile=" + obx.Profile + " config=" + obx.Config;
+            }).ToArray();
+        }
+
+        #endregion
+    }
+}
