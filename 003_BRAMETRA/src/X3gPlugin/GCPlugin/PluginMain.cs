@@ -393,6 +393,8 @@ namespace BRAMETRA.X3gPlugin.GCPlugin
 
         private void ExportSilentFile(string pArguments)
         {
+            AppSettings.LoadGlobalSettings();
+
             string silentFile = ExportSilent.ParseParameters(pArguments)[0];
             if (Directory.Exists(silentFile))
             {

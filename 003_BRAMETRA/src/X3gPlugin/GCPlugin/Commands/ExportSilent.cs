@@ -555,6 +555,8 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Commands
                     imageFileName = imageFileName + "-" + strFormatedVarCode;
                 }
 
+                currSettings.Render.CurrentObj = new GCPMan { manufacturer = crProfile.manufacturerId, program = crProfile.progId, article = strArticeNr };
+
                 System.Threading.Tasks.Task.Run(() => Export.ExportImage(pathExport, profile, _pictureDBEntities, imageFileName)).Wait();
             }
             else
