@@ -66,10 +66,10 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
             GetProfile(selectedProfile);
 
             var prjType = PluginMain.AppSettings.ProjectType;
-            if(prjType == PRJType.MAN) {
+            if(prjType == PRJType.MAN && pelnezaTVMAN != null) {
                 SetProfile(pelnezaTVMAN.SelectedNodes, selectedProfile);
                 pelnezaTVMAN.Invalidate();
-            } else if(prjType == PRJType.OBX) {
+            } else if(prjType == PRJType.OBX && pelnezaTVOBX != null) {
                 SetProfile(pelnezaTVOBX.SelectedNodes, selectedProfile);
                 pelnezaTVOBX.Invalidate();
             }
@@ -704,10 +704,10 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
             GetConfig(selectedConfig);
 
             var prjType = PluginMain.AppSettings.ProjectType;
-            if(prjType == PRJType.MAN) {
+            if(prjType == PRJType.MAN && pelnezaTVMAN != null) {
                 SetConfig(pelnezaTVMAN.SelectedNodes, selectedConfig);
                 pelnezaTVMAN.Invalidate();
-            } else if(prjType == PRJType.OBX) {
+            } else if(prjType == PRJType.OBX && pelnezaTVOBX != null) {
                 SetConfig(pelnezaTVOBX.SelectedNodes, selectedConfig);
                 pelnezaTVOBX.Invalidate();
             }

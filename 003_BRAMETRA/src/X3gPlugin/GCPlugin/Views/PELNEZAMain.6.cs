@@ -32,6 +32,11 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
             switch (PluginMain.AppSettings.ProjectType)
             {
                 case PRJType.MAN:
+                    if (pelnezaTVMAN == null)
+                    {
+                        break;
+                    }
+
                     if (pelnezaTVMAN.Filtered)
                     {
                         pelnezaTVMAN.RestoreTree();
@@ -48,6 +53,11 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
                     pelnezaTVMAN.Invalidate();
                     break;
                 case PRJType.OBX:
+                    if (pelnezaTVOBX == null)
+                    {
+                        break;
+                    }
+
                     if (pelnezaTVOBX.Filtered)
                     {
                         pelnezaTVOBX.RestoreTree();
@@ -71,6 +81,11 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
             switch (PluginMain.AppSettings.ProjectType)
             {
                 case PRJType.MAN:
+                    if (pelnezaTVMAN == null)
+                    {
+                        break;
+                    }
+
                     if (pelnezaTVMAN.Filtered)
                     {
                         pelnezaTVMAN.RestoreTree();
@@ -87,6 +102,11 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
                     pelnezaTVMAN.Invalidate();
                     break;
                 case PRJType.OBX:
+                    if (pelnezaTVOBX == null)
+                    {
+                        break;
+                    }
+
                     if (pelnezaTVOBX.Filtered)
                     {
                         pelnezaTVOBX.RestoreTree();
