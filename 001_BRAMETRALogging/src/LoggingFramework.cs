@@ -16,10 +16,13 @@ namespace BRAMETRA.Logging
 				throw new ArgumentNullException("loggerFactory");
 			}
 
-			if (!ReferenceEquals(loggerFactory, LoggingFramework.loggerFactory))
+			lock (loggers)
 			{
-				LoggingFramework.loggerFactory = loggerFactory;
-				loggers.Clear();
+				if (!ReferenceEquals(loggerFactory, LoggingFramework.loggerFactory))
+				{
+					LoggingFramework.loggerFactory = loggerFactory;
+					loggers.Clear();
+				}
 			}
 		}
 
@@ -28,13 +31,16 @@ namespace BRAMETRA.Logging
 		/// </summary>
 		public static ILogger GetLogger(string name)
 		{
-			ILogger logger;
-			if (!loggers.TryGetValue(name, out logger))
+			lock (loggers)
 			{
-				logger = loggerFactory.Create(name);
-				loggers.Add(logger.Name, logger);
+				ILogger logger;
+				if (!loggers.TryGetValue(name, out logger))
+				{
+					logger = loggerFactory.Create(name);
+					loggers.Add(logger.Name, logger);
+				}
+				return logger;
 			}
-			return logger;
 		}
 
 		private static Dictionary<string, ILogger> loggers = new Dictionary<string, ILogger>();

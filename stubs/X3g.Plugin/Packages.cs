@@ -219,7 +219,8 @@ namespace X3g.Plugin.Articles
                     case "getXArticleSpec":
                         return OfmlData.GetVarCode(obj[0], obj[1], obj[2]);
                     case "getPropSpecs":
-                        // one list per property: [name, "label", type, group, class, "value", changeable, state, position]
+                        // one list per property: [name, "label", type, group, class, "value", changeable, state, position]; [] without properties
+                        if (values.Count == 0) return "[]";
                         return "[ " + string.Join(", ", values.Select((v, i) => "[" + v.Key + ", \"" + v.Key + "\", @choice, NULL, NULL, \"" + v.Value + "\", 1, 3, " + i + "]")) + "]";
                 }
             }

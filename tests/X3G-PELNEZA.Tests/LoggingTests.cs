@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
 using System.Text;
+using System.Threading;
 
 using BRAMETRA.Logging;
 using Xunit;
@@ -73,6 +75,27 @@ namespace X3GPELNEZA.Tests
             {
                 Trace.Listeners.Remove(listener);
                 LoggingFramework.Initialize(new TraceLoggerFactory());
+            }
+        }
+
+        [Fact]
+        public void ThreadsAskingForTheSameNewNameAtOnceGetOneLogger()
+        {
+            for (int round = 0; round < 300; round++)
+            {
+                string name = "LoggingTests.Thread" + round;
+                var start = new Barrier(4);
+                var loggers = new object[4];
+                Thread[] threads = Enumerable.Range(0, 4).Select(i => new Thread(() =>
+                {
+                    start.SignalAndWait();
+                    try { loggers[i] = LoggingFramework.GetLogger(name); }
+                    catch (Exception e) { loggers[i] = e; }
+                })).ToArray();
+                foreach (Thread thread in threads) thread.Start();
+                foreach (Thread thread in threads) thread.Join();
+
+                Assert.All(loggers, logger => Assert.Same(LoggingFramework.GetLogger(name), logger));
             }
         }
 

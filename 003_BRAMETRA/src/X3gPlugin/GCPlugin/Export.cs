@@ -111,7 +111,10 @@ namespace BRAMETRA.X3gPlugin.GCPlugin
             //Export commercial info
             var r = Export.ExportCommInfo(listEntities[0]); //commercial information
 
-            GlobalLog.LogInfo("* Succesfully exported commercial info for article " + baseArticleNumber);
+            if (r == null)
+                GlobalLog.LogError("* Error exporting commercial info for article " + baseArticleNumber);
+            else
+                GlobalLog.LogInfo("* Succesfully exported commercial info for article " + baseArticleNumber);
             return r;
         }
 
@@ -186,6 +189,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin
 
                 try
                 {
+                    Directory.CreateDirectory(dst);
                     File.Copy(srcObx, dstObx, true);
                 }
                 catch (Exception ex)
@@ -253,7 +257,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin
                     Random r = new Random();
                     int randomNumber = r.Next(1000, 9999);
 
-                    baseArticleNumber = baseArticleNumber.Substring(0, 230 - len1 - len2) + "-" + randomNumber.ToString();
+                    baseArticleNumber = baseArticleNumber.Substring(0, Math.Max(0, 230 - len1 - len2)) + "-" + randomNumber.ToString();
                 }
 
                 if (!string.IsNullOrEmpty(nameSuffix))
@@ -440,7 +444,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin
             {
                 GlobalLog.LogError("Error exporting image " + imageName);
 
-                return returnvalue;
+                return string.Empty;
             }
             using (Stream memoryStream = new MemoryStream())
             {
@@ -460,7 +464,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin
                     {
                         GlobalLog.LogError("Error exporting image " + imageName);
 
-                        return returnvalue;
+                        return string.Empty;
                     }
                 }
             }
@@ -822,9 +826,9 @@ namespace BRAMETRA.X3gPlugin.GCPlugin
                     ofmlArticleInstance = myArtInstance as IOfmlArticleInstance;
 
                 }
-                catch
+                catch (Exception ex)
                 {
-
+                    GlobalLog.LogError("* Error preparing the article instance for the export of properties: " + ex.Message);
                 }
 
 
@@ -845,7 +849,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin
                 if (!string.IsNullOrEmpty(commarticleCode))
                 {
                     articleCode = commarticleCode;
-                    if (PluginMain.AppSettings.Render.IsTraversal)
+                    if (PluginMain.AppSettings.Render.IsTraversal && !string.IsNullOrEmpty(hex))
                     {
                         articleCode = commarticleCode + "-" + hex;
                     }

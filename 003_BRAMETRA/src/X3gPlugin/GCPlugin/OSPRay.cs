@@ -30,10 +30,11 @@ namespace BRAMETRA.X3gPlugin.GCPlugin
             ICamera cameraOldSetting = Utils.GetCameraViewFromProfile(profile, tEntities);
 
             PluginMain.AppSettings.Render.RenderOSPRay = Planner.Renderer.GetRenderer("OSPRay");
-            PluginMain.AppSettings.Render.RenderOSPRay.PassProgressChanged += RenderOSPRay_PassProgressChanged;
 
             if (PluginMain.AppSettings.Render.RenderOSPRay != null && cameraOldSetting != null)
             {
+                PluginMain.AppSettings.Render.RenderOSPRay.PassProgressChanged += RenderOSPRay_PassProgressChanged;
+
                 // supply ospray with temporaryCamera transform without fov 
                 PluginMain.AppSettings.Render.RenderOSPRay.Camera.CopyFrom(cameraOldSetting);
 
@@ -59,6 +60,8 @@ namespace BRAMETRA.X3gPlugin.GCPlugin
                 // start rendering
                 PluginMain.AppSettings.Render.RenderOSPRay.StartRendering(profile.Width, profile.Height);
 
+                RestoreOspraySetting(PluginMain.AppSettings.Render.RenderOSPRay, ospraySettings);
+                PluginMain.AppSettings.Render.RenderOSPRay.PassProgressChanged -= RenderOSPRay_PassProgressChanged;
                 PluginMain.AppSettings.Render.RenderOSPRay.Callback = null;
                 PluginMain.AppSettings.Render.RenderOSPRay = null;
 

@@ -17,7 +17,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
 
         private static readonly ILogger GlobalLog = LoggingFramework.GetLogger("OBX project");
 
-        private static int mWidth { get; set;}
+        private int mWidth { get; set;}
         public Label colArticles { get; set; }
         public Splitter splitArticles { get; set; }
         public Label colProfile { get; set; }
@@ -53,10 +53,14 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
             get
             {
                 //get the status off all nodes, include node not visible
+                ArrayList selection = m_coll;
+                m_coll = new ArrayList();
                 foreach (TreeNode node in m_rootNodes)
                     GetCheckedNodes(node);
 
-                return m_coll;
+                ArrayList checkedNodes = m_coll;
+                m_coll = selection;
+                return checkedNodes;
             }
         }
 
@@ -69,23 +73,23 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
         public string FilterText { get { return mFilterText; } set { mFilterText = value; } }
 
         private List<TreeNode> mTmpObjects = new List<TreeNode>();
-        private static IList mSelectedObjects;
-        private static IList mExpandedObjects;
-        private static GCPManOBX mSelectedItem;
-        private static List<TreeNode> m_rootNodes = new List<TreeNode>();
-        private static ArrayList m_coll;       // for selection
-        private static TreeNode m_lastNode;    // for selectio
-        private static TreeNode m_firstNode;   // for selection
-        private static Queue myQueue;          // for selection
+        private IList mSelectedObjects;
+        private IList mExpandedObjects;
+        private GCPManOBX mSelectedItem;
+        private List<TreeNode> m_rootNodes = new List<TreeNode>();
+        private ArrayList m_coll;       // for selection
+        private TreeNode m_lastNode;    // for selectio
+        private TreeNode m_firstNode;   // for selection
+        private Queue myQueue;          // for selection
 
         // OBX filters
-        private static TreeView mBackupTree;
-        private static IList mObjects;
-        private static List<GCPManOBX> mBackupObjects;
-        private static List<GCPManOBX> mFilteredObjects;
-        private static List<TreeNode> mFilteredNodes;
-        private static string mFilterText;
-        private static bool isFiltered { get; set; }
+        private TreeView mBackupTree;
+        private IList mObjects;
+        private List<GCPManOBX> mBackupObjects;
+        private List<GCPManOBX> mFilteredObjects;
+        private List<TreeNode> mFilteredNodes;
+        private string mFilterText;
+        private bool isFiltered { get; set; }
 
         #endregion
 
@@ -413,7 +417,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
             {
                 myQueue = new Queue();
 
-                TreeNode firstNode = m_firstNode;
+                TreeNode firstNode = m_firstNode ?? e.Node;
                 TreeNode secondNode = e.Node;
 
                 int firstIndex = GetIndex(firstNode);
@@ -432,7 +436,9 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
                 foreach (TreeNode node in Nodes)
                     GetNode(node, firstIndex, secondIndex);
 
-                m_coll.AddRange(myQueue);
+                foreach (TreeNode node in myQueue)
+                    if (!m_coll.Contains(node))
+                        m_coll.Add(node);
 
                 paintSelectedNodes();
 
@@ -643,8 +649,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
             { 
                 GCPManOBX currentObject = (GCPManOBX)node.Tag;
 
-                if (node.IsVisible)
-                    node.Checked = true;
+                node.Checked = true;
 
                 currentObject.checkStatus = 2;
                 currentObject.isChecked = true;
@@ -659,8 +664,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
             {
                 GCPManOBX currentObject = (GCPManOBX)node.Tag;
 
-                if (node.IsVisible)
-                    node.Checked = false;
+                node.Checked = false;
 
                 currentObject.checkStatus = 0;
                 currentObject.isChecked = false;
@@ -675,8 +679,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
             {
                 GCPManOBX currentObject = (GCPManOBX)node.Tag;
 
-                if (node.IsVisible)
-                    node.Checked = isChecked;
+                node.Checked = isChecked;
 
                 currentObject.checkStatus = (isChecked ? 2 : 0);
                 currentObject.isChecked = isChecked;
@@ -734,6 +737,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
             if(iTotalStatus == 1)
             {
                 gcpNode.checkStatus = 1;
+                SetParentStatus(parentNode);
                 return;
             }
 
@@ -919,6 +923,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
 
             List<GCPManOBX> list = GetAllObjects(Nodes).ToList();
 
+            mBackupObjects.Clear();
             mBackupObjects.AddRange(list);
 
             if (mBackupTree == null)
@@ -960,7 +965,8 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
             newlist.AddRange(allObj);
             allObj = null;    // free array
 
-            SyncObjects(FilteredObjects, newlist);
+            if (FilteredObjects != null)
+                SyncObjects(FilteredObjects, newlist);
             newlist = null;   // free list
 
             // ... and update parents states too...
@@ -971,7 +977,8 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
             }
 
             // Expand all manufacturers when no filter
-            this.ExpandAll();
+            if (expandManufacturer)
+                this.ExpandAll();
 
             this.Filtered = false;
             this.EndUpdate();

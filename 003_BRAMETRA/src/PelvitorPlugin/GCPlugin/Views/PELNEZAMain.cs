@@ -387,7 +387,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
             labelManufact.Text = progress;
             labelManufact.Refresh();
 
-            double percent = actualVal * 100 / maxVal;
+            double percent = maxVal == 0 ? 0 : actualVal * 100.0 / maxVal;
             labelArticle.Text = Math.Round(percent).ToString() + " %";
             labelArticle.Refresh();
             this.progressBar1.Value = actualVal;
@@ -448,9 +448,10 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
                     }
                     label_Project.Text = Res.Res.sMsg_Project_NoProject;
                 }
-                label_Project.Text = PluginMain.AppSettings.ProjectFile;
+                else
+                    label_Project.Text = PluginMain.AppSettings.ProjectFile;
 
-                if (!PluginMain.AppSettings.Saved)
+                if (counter > 0 && !PluginMain.AppSettings.Saved)
                 {
                     label_Project.Text = PluginMain.AppSettings.ProjectFile + "*";
                     SetMenuItemSave(true);
@@ -749,15 +750,18 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
                 pelnezaTVMAN.Nodes.Add((TreeNode)item.Clone());
             }
 
-            pelnezaTVMAN.Root = pelnezaTVMAN.Nodes[0];
-
-            foreach (TreeNode child in pelnezaTVMAN.Root.Nodes)
+            if (pelnezaTVMAN.Nodes.Count > 0)
             {
-                if (child.Nodes.Count > 0)
-                    pelnezaTVMAN.SetParentStatus(child.Nodes[0]);
-            }
+                pelnezaTVMAN.Root = pelnezaTVMAN.Nodes[0];
 
-            pelnezaTVMAN.ExpandManufacturer();
+                foreach (TreeNode child in pelnezaTVMAN.Root.Nodes)
+                {
+                    if (child.Nodes.Count > 0)
+                        pelnezaTVMAN.SetParentStatus(child.Nodes[0]);
+                }
+
+                pelnezaTVMAN.ExpandManufacturer();
+            }
 
             pelnezaTVMAN.EndUpdate();
             pelnezaTVMAN.Enabled = true;
@@ -856,7 +860,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
 
                 foreach (GCPManOBX c in x.Childrens)
                 {
-                    if (c.Profile != GetProfile(c))
+                    if (GetProfile(c) != fprofile)
                     {
                         fprofile = Res.Res.sMsg_ProfileVaries;
                         break;

@@ -406,7 +406,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
 
             foreach (var package in packages)
             {
-                var catalog = Catalog.Get(package);
+                using (var catalog = Catalog.Get(package))
                 if (catalog != null)
                 {
                     if (man == package.Manufacturer)

@@ -231,7 +231,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
 
             // now build a list of programs with no duplications
             var progs = programs
-                         .GroupBy(p => p.program)
+                         .GroupBy(p => new { p.manufacturer, p.program })
                          .Select(g => g.First())
                          .ToList();
 

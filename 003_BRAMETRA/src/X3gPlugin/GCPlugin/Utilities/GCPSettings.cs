@@ -404,7 +404,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
         string tmpDataResource = Path.Combine(tempFolder, "resource.csv");
 
         if (Directory.Exists(tempFolder))
-          Directory.Delete(tempFolder);
+          Directory.Delete(tempFolder, true);
         Directory.CreateDirectory(tempFolder);
 
         File.Copy(dataArchive, tmpDataArchive);
@@ -480,7 +480,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
         string tmpDataArticle = Path.Combine(tempFolder, "ocd_article.csv");
 
         if (Directory.Exists(tempFolder))
-          Directory.Delete(tempFolder);
+          Directory.Delete(tempFolder, true);
         Directory.CreateDirectory(tempFolder);
 
         string appEbdump = "ebdump.exe";
@@ -520,7 +520,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
           artNr = aLine[0];
           if (string.IsNullOrEmpty(manId) || string.IsNullOrEmpty(progId) || string.IsNullOrEmpty(artNr))
           {
-            return;
+            continue;
           }
           GCPMan gcpMan = new GCPMan();
           gcpMan.isArticle = true;

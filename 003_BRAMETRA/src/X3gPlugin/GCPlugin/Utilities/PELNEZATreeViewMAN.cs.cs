@@ -83,24 +83,24 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
 
         private static readonly ILogger GlobalLog = LoggingFramework.GetLogger("MAN project");
 
-        private static int mWidth { get; set; }
-        private static IList mSelectedObjects;
-        private static IList mExpandedObjects;
+        private int mWidth { get; set; }
+        private IList mSelectedObjects;
+        private IList mExpandedObjects;
 
-        private static GCPMan mSelectedItem;
-        private static ArrayList m_coll;
-        private static TreeNode m_lastNode;
-        private static TreeNode m_firstNode;
-        private static TreeNode m_rootNode;
+        private GCPMan mSelectedItem;
+        private ArrayList m_coll;
+        private TreeNode m_lastNode;
+        private TreeNode m_firstNode;
+        private TreeNode m_rootNode;
 
-        private static Queue myQueue;
-        private static TreeView mBackupTree = null;
-        private static IList mObjects;
-        private static List<GCPMan> mBackupObjects;
-        private static List<GCPMan> mFilteredObjects;
-        private static List<TreeNode> mFilteredNodes;
-        private static bool isFiltered { get; set; }
-        private static string mFilterText;
+        private Queue myQueue;
+        private TreeView mBackupTree = null;
+        private IList mObjects;
+        private List<GCPMan> mBackupObjects;
+        private List<GCPMan> mFilteredObjects;
+        private List<TreeNode> mFilteredNodes;
+        private bool isFiltered { get; set; }
+        private string mFilterText;
 
         public List<GCPMan> BackupObjects
         {
@@ -136,8 +136,12 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
         {
             get
             {
+                ArrayList selection = m_coll;
+                m_coll = new ArrayList();
                 GetCheckedNodes(m_rootNode);
-                return m_coll;
+                ArrayList checkedNodes = m_coll;
+                m_coll = selection;
+                return checkedNodes;
             }
         }
 
@@ -488,7 +492,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
 
             if (!string.IsNullOrEmpty(config))
             {
-                config = Utils.TrimStringToTextLength(config, font, colConfig.Width + splitProfile.Width);
+                config = Utils.TrimStringToTextLength(config, font, colConfig.Width + splitConfig.Width);
             }
 
             if (!string.IsNullOrEmpty(distrib))
@@ -610,7 +614,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
             {
                 myQueue = new Queue();
 
-                TreeNode first = m_firstNode;
+                TreeNode first = m_firstNode ?? e.Node;
                 TreeNode seconds = e.Node;
 
                 int iFirst = GetIndex(first);
@@ -628,7 +632,9 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
 
                 GetNode(Root, iFirst, iSeconds);
 
-                m_coll.AddRange(myQueue);
+                foreach (TreeNode node in myQueue)
+                    if (!m_coll.Contains(node))
+                        m_coll.Add(node);
                 paintSelectedNodes();
                 m_firstNode = e.Node;
             }
@@ -1040,6 +1046,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
             if (tmp == 1)
             {
                 ptObj.checkStatus = 1;
+                SetParentStatus(pt);
                 return;
             }
 
@@ -1094,6 +1101,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
             if (mBackupObjects == null)
                 mBackupObjects = new List<GCPMan>();
             List<GCPMan> backupObjects = GetAllObjects(Nodes).ToList();
+            mBackupObjects.Clear();
             mBackupObjects.AddRange(backupObjects);
 
             if (mBackupTree == null)
@@ -1134,7 +1142,8 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
             List<TreeNode> destinationObjects = new List<TreeNode>();
             destinationObjects.AddRange(nodes);
             nodes = null;
-            SyncObjects(FilteredObjects, destinationObjects);
+            if (FilteredObjects != null)
+                SyncObjects(FilteredObjects, destinationObjects);
             destinationObjects = null;
             // HACK ¯\_(ツ)_/¯ Children strict count hack ¯\_(ツ)_/¯
             foreach (TreeNode child in Root.Nodes)
@@ -1385,6 +1394,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
 
             Root.Checked = true;
             obj.checkStatus = 2;
+            obj.isChecked = true;
             CheckAllNodes(Root.Nodes);
             SetParentStatus(Root);
         }

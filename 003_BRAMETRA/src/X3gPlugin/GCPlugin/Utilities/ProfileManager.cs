@@ -101,7 +101,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
             {
                 if (IsLicensed(profile))
                 {
-                    Profiles.Add(Path.GetFileNameWithoutExtension(profile));
+                    Profiles.Add(profile);
                 }
             }
             return Profiles;
@@ -331,6 +331,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
             }
 
             GCPProfile gcpProfile = new GCPProfile();
+            bool readFailed = false;
             try
             {
                 gcpProfile.Renderer = Int32.Parse(ReadValue("Image", "Renderer", profilePath, "0"));
@@ -386,9 +387,9 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
                 gcpProfile.FovCamera = double.Parse(ReadValue("Image", "FovCamera", profilePath, "43.6"));
             }
             catch
-            { }
+            { readFailed = true; }
             gcpProfile.Name = profile;
-            if (IsWrongProfile(gcpProfile))
+            if (!readFailed && IsWrongProfile(gcpProfile))
             {
                 SaveProfile(gcpProfile, globalProfile);
             }
@@ -450,6 +451,8 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
             gcpProfile.RenderStyle = existingProfile.RenderStyle;
             gcpProfile.ImageFormat = existingProfile.ImageFormat;
             gcpProfile.Transparent = existingProfile.Transparent;
+            gcpProfile.FixedResolution = existingProfile.FixedResolution;
+            gcpProfile.MaxRes = existingProfile.MaxRes;
             gcpProfile.Width = existingProfile.Width;
             gcpProfile.Height = existingProfile.Height;
             gcpProfile.ZoomToExtents = existingProfile.ZoomToExtents;
@@ -541,6 +544,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
             }
             catch
             { 
+                gcpProfile.Saved = false;
             }
             return gcpProfile;
         }

@@ -66,10 +66,11 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
 
             if (string.IsNullOrEmpty(output_1))
             {
+                oiEval.Eval("c.remove(" + erg + ")");
                 return null;
             }
 
-            output_1 = output_1.Substring(2, output_1.Length - 3);
+            output_1 = output_1.Substring(2, Math.Max(0, output_1.Length - 3));
 
             string[] s1 = output_1.Split(new string[] { "]," }, StringSplitOptions.RemoveEmptyEntries);
 

@@ -33,6 +33,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
 
         public static List<string> catalogs { get; set; }
         public static List<string> depends { get; set; }
+        public static List<info_class> infos { get; set; }
 
         public static bool bExistBasicsSC { get; set; }
         public static string basicsSC_Path { get; set; }
@@ -486,7 +487,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
                 using (Process exeProcess = Process.Start(startInfo))
                 {
                     exeProcess.BeginOutputReadLine();
-                    error = exeProcess.StandardError.ReadLine();
+                    error = exeProcess.StandardError.ReadToEnd();
                     exeProcess.WaitForExit();
                     if (exeProcess.ExitCode == 1)
                     {
@@ -494,8 +495,9 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                error = ex.Message;
                 result = false;
             }
 
@@ -509,6 +511,8 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
             bool result = true;
 
             catalogs = new List<string>();
+            depends = new List<string>();
+            infos = new List<info_class>();
 
             // check for catalogs
             for (int i = 0; i < manufacturers.Count; i++)
@@ -540,7 +544,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
 
                             if (manufacturers[i].series[j].distribution_regions[k].versions[m].catalogType == "catalog")
                             {
-                                depends = GetAllDepens(path);
+                                depends.AddRange(GetAllDepens(path).Where(d => !depends.Contains(d)));
                             }
                         }
                     }
@@ -607,14 +611,14 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
                             if (String.IsNullOrEmpty(manID))
                             {
                                 GetManID(path_db);
+                            }
 
-                                //ManID check
-                                if (manufacturers[i].series[j].program == "basicssc")
-                                {
-                                    bExistBasicsSC = true;
-                                    basicsSC_Path = Path.Combine(manufacturers[i].manufacturer, manufacturers[i].series[j].program, manufacturers[i].series[j].distribution_regions[k].versions[m].version);
-                                    basicsSC_Path = basicsSC_Path.Replace("\\", "/");
-                                }
+                            //ManID check
+                            if (manufacturers[i].series[j].program == "basicssc")
+                            {
+                                bExistBasicsSC = true;
+                                basicsSC_Path = Path.Combine(manufacturers[i].manufacturer, manufacturers[i].series[j].program, manufacturers[i].series[j].distribution_regions[k].versions[m].version);
+                                basicsSC_Path = basicsSC_Path.Replace("\\", "/");
                             }
 
                         }
@@ -653,7 +657,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
                             ic.distribution_region = manufacturers[i].series[j].distribution_regions[k].distribution_region;
                             ic.version = manufacturers[i].series[j].distribution_regions[k].versions[m].version;
                             ic.release_date = DateTime.Now.ToString("yyyy-MM-dd");
-                            ic.release_timestamp = DateTime.Now.ToString("yyyyMMddhhmmss");
+                            ic.release_timestamp = DateTime.Now.ToString("yyyyMMddHHmmss");
                             ic.bproginfocsv_exists = manufacturers[i].series[j].distribution_regions[k].versions[m].bProginfoCSVFile_exists;
                             ic.proginfodb_path = manufacturers[i].series[j].distribution_regions[k].versions[m].proginfoCSVFile_path;
                             ic.cat_path = manufacturers[i].series[j].distribution_regions[k].versions[m].catPath;
@@ -672,6 +676,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
                             {
                                 ic.release_version = s_release_version;
                             }
+                            infos.Add(ic);
                         }
                     }
                 }
@@ -745,7 +750,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
                     {
                         progID = value[3];
                     }
-                    else if (!progID.Contains(value[3]))
+                    else if (!progID.Split(';').Contains(value[3]))
                     {
                         progID = progID + ";" + value[3];
                     }

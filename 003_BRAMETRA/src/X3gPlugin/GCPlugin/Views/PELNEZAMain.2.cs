@@ -22,6 +22,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
             if (e.Button == MouseButtons.Right)
             {
                 //------ Right click ------
+                pelnezaTVOBX.ContextMenuStrip?.Dispose();
                 pelnezaTVOBX.ContextMenuStrip = null;
 
                 IList selNodes = pelnezaTVOBX.SelectedNodes;
@@ -250,6 +251,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
             if (ucpcOBX != null)
             {
                 ucpcOBX.Visible = false;
+                ucpcOBX.Dispose();
             }
 
             ucpcOBX = null;
@@ -257,6 +259,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
             if (pelnezaTVOBX != null)
             {
                 pelnezaTVOBX.Visible = false;
+                pelnezaTVOBX.Dispose();
             }
 
             pelnezaTVOBX = null;

@@ -107,7 +107,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
 		{
 			SettingsForm settings = new SettingsForm();
 			settings.ShowDialog();
-			settings.Close();
+			settings.Dispose();
 		}
 
 		private async Task ShowExportDialog()
@@ -118,7 +118,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
 			{
 				bExportCanStart = true;
 			}
-			options.Close();
+			options.Dispose();
 		}
 
 		private async Task ShowSaveInfoDialog()
@@ -129,7 +129,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
 			{
 				bExportCanStart = true;
 			}
-			info.Close();
+			info.Dispose();
 		}
 
 		private async Task ShowRenderDialog()
@@ -150,6 +150,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
 
 			ProgressRender render = new ProgressRender(false);
 			render.ShowDialog(App.GetMainWindow());
+			render.Dispose();
 		}
 
 		private async Task ShowRenderAllDialog()
@@ -158,6 +159,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
 
 			RenderAll render = new RenderAll();
 			render.ShowDialog(App.GetMainWindow());
+			render.Dispose();
 		}
 
 		#endregion

@@ -470,15 +470,17 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
             GCPProfile profileCurrent = PluginMain.FProfileManager.LoadProfile(comboBox_Profile.Text, isGlobalProfile);
 
             string profileNameOld = profileCurrent.Name;
-            RenameProfile renameProfile = new RenameProfile();
-            renameProfile.Text = Res.Res.sMsg_Profile_NewProfile;
-            renameProfile.lbl_Profile.Text = Res.Res.sMsg_Profile_ProfileName;
-            renameProfile.textBox_Profile.Text = Res.Res.sMsg_Profile_NewProfile;
+            using (RenameProfile renameProfile = new RenameProfile())
+            {
+                renameProfile.Text = Res.Res.sMsg_Profile_NewProfile;
+                renameProfile.lbl_Profile.Text = Res.Res.sMsg_Profile_ProfileName;
+                renameProfile.textBox_Profile.Text = Res.Res.sMsg_Profile_NewProfile;
 
 
-            renameProfile.ShowDialog();
-            if (renameProfile.DialogResult == DialogResult.Cancel) { return; }
-            profileCurrent.Name = renameProfile.textBox_Profile.Text;
+                renameProfile.ShowDialog();
+                if (renameProfile.DialogResult == DialogResult.Cancel) { return; }
+                profileCurrent.Name = renameProfile.textBox_Profile.Text;
+            }
             GCPProfile profile = PluginMain.FProfileManager.CreateProfileFrom(profileCurrent, profileNameOld, isGlobalProfile);
             if (profile == null) { return; }
             PluginMain.FProfileManager.GetProfiles(isGlobalProfile);
@@ -669,6 +671,8 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
                         profileAssignedToArticles.Add(articleStettings.Profile);
                     }
                 }
+                if (PluginMain.AppSettings.ProjectType == PRJType.OBX)
+                    profileAssignedToArticles.AddRange(PluginMain.obxCatalogsToSave.Select(article => article.Profile));
                 if (!profileAssignedToArticles.Contains(profileCurrent.Name))
                 {
                     MessageBox.Show(string.Format(Res.Res.sMsg_Profile_ProfileNotYetAssigned + Environment.NewLine + Environment.NewLine + Res.Res.sMsg_Profile_ProfileAssignToArticle, profileCurrent.Name), Res.Res.sMsg_Profile_Profile, MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -706,14 +710,16 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
                 do
                 {
                     MessageBox.Show(string.Format(Res.Res.sMsg_Profile_ProfileAlreadyExist, profileName));
-                    RenameProfile renameProfile = new RenameProfile();
-                    renameProfile.Text = Res.Res.sMsg_Profile_RenameProfile;
-                    renameProfile.lbl_Profile.Text = Res.Res.sMsg_Profile_NewProfileName;
-                    renameProfile.textBox_Profile.Text = profileFrom;
-                    renameProfile.ShowDialog();
-                    if (renameProfile.DialogResult == DialogResult.Cancel) { return; }
-                    profileName = renameProfile.textBox_Profile.Text;
-                    profileOSPRayName = renameProfile.textBox_Profile.Text;
+                    using (RenameProfile renameProfile = new RenameProfile())
+                    {
+                        renameProfile.Text = Res.Res.sMsg_Profile_RenameProfile;
+                        renameProfile.lbl_Profile.Text = Res.Res.sMsg_Profile_NewProfileName;
+                        renameProfile.textBox_Profile.Text = profileFrom;
+                        renameProfile.ShowDialog();
+                        if (renameProfile.DialogResult == DialogResult.Cancel) { return; }
+                        profileName = renameProfile.textBox_Profile.Text;
+                        profileOSPRayName = renameProfile.textBox_Profile.Text;
+                    }
 
                     profileTo = Path.Combine(PluginMain.FProfileManager.GetProjectProfilesDir(), profileFrom + PluginMain.FProfileManager.profileExt);
                     profileFromExport = Path.Combine(PluginMain.FProfileManager.GetGlobalProfilesDir(), profileName + PluginMain.FProfileManager.profileExt);

@@ -330,6 +330,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
 
             var progress = new ProgressRender(true);
             progress.ShowDialog();
+            progress.Dispose();
             return true;
         }
         #endregion
@@ -447,15 +448,17 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
             if (copyConfig != null)
                 copyStr = copyConfig.Name;
 
-            RenameProfile r = new RenameProfile();
-            r.Text = Res.Res.sMsg_Profile_NewProfile;
-            r.lbl_Profile.Text = Res.Res.sMsg_Profile_ProfileName;
-            r.textBox_Profile.Text = Res.Res.sMsg_Profile_NewConfigProfile;
-            r.ShowDialog();
-            if (r.DialogResult == DialogResult.Cancel)
-                return;
+            using (RenameProfile r = new RenameProfile())
+            {
+                r.Text = Res.Res.sMsg_Profile_NewProfile;
+                r.lbl_Profile.Text = Res.Res.sMsg_Profile_ProfileName;
+                r.textBox_Profile.Text = Res.Res.sMsg_Profile_NewConfigProfile;
+                r.ShowDialog();
+                if (r.DialogResult == DialogResult.Cancel)
+                    return;
 
-            copyConfig.Name = r.textBox_Profile.Text;
+                copyConfig.Name = r.textBox_Profile.Text;
+            }
             newConfig = PluginMain.FProfileManager.CreateConfigFrom(copyConfig, copyStr);
             if (newConfig == null)
                 return;
@@ -568,14 +571,16 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
                 {
                     // already exists - rename needed!
                     MessageBox.Show(string.Format(Res.Res.sMsg_Profile_ProfileAlreadyExist, newProfileName));
-                    RenameProfile r = new RenameProfile();
-                    r.Text = Res.Res.sMsg_Profile_RenameProfile;
-                    r.lbl_Profile.Text = Res.Res.sMsg_Profile_NewProfileName;
-                    r.textBox_Profile.Text = newProfileName;
-                    r.ShowDialog();
-                    if (r.DialogResult == DialogResult.Cancel)
-                        return;
-                    newProfileName = r.textBox_Profile.Text;
+                    using (RenameProfile r = new RenameProfile())
+                    {
+                        r.Text = Res.Res.sMsg_Profile_RenameProfile;
+                        r.lbl_Profile.Text = Res.Res.sMsg_Profile_NewProfileName;
+                        r.textBox_Profile.Text = newProfileName;
+                        r.ShowDialog();
+                        if (r.DialogResult == DialogResult.Cancel)
+                            return;
+                        newProfileName = r.textBox_Profile.Text;
+                    }
                     targetFile = Path.Combine(PluginMain.FProfileManager.GetProjectConfigsDir(), newProfileName + PluginMain.FProfileManager.configExt);
                 } while (File.Exists(targetFile));
             }
@@ -623,6 +628,8 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
                             configList.Add(obj.Config);
                     }
                 }
+                if (PluginMain.AppSettings.ProjectType == PRJType.OBX)
+                    configList.AddRange(PluginMain.obxCatalogsToSave.Select(obj => obj.Config));
                 if(config != null && !configList.Contains(config.Name))
                     MessageBox.Show(string.Format(Res.Res.sMsg_Profile_ProfileNotYetAssigned + Environment.NewLine + Environment.NewLine + Res.Res.sMsg_Profile_ProfileAssignToArticle, config.Name), Res.Res.sMsg_Profile_Profile, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
@@ -645,14 +652,16 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
                 {
                     // already exists - rename needed!
                     MessageBox.Show(string.Format(Res.Res.sMsg_Profile_ProfileAlreadyExist, newProfileName));
-                    RenameProfile r = new RenameProfile();
-                    r.Text = Res.Res.sMsg_Profile_RenameProfile;
-                    r.lbl_Profile.Text = Res.Res.sMsg_Profile_NewProfileName;
-                    r.textBox_Profile.Text = filename;
-                    r.ShowDialog();
-                    if (r.DialogResult == DialogResult.Cancel)
-                        return;
-                    newProfileName = r.textBox_Profile.Text;
+                    using (RenameProfile r = new RenameProfile())
+                    {
+                        r.Text = Res.Res.sMsg_Profile_RenameProfile;
+                        r.lbl_Profile.Text = Res.Res.sMsg_Profile_NewProfileName;
+                        r.textBox_Profile.Text = filename;
+                        r.ShowDialog();
+                        if (r.DialogResult == DialogResult.Cancel)
+                            return;
+                        newProfileName = r.textBox_Profile.Text;
+                    }
                     sourceFile = Path.Combine(PluginMain.FProfileManager.GetProjectConfigsDir(), filename + PluginMain.FProfileManager.configExt);
                     targetFile = Path.Combine(PluginMain.FProfileManager.GetGlobalProfilesDir(), newProfileName + PluginMain.FProfileManager.configExt);
                 } while (File.Exists(targetFile));

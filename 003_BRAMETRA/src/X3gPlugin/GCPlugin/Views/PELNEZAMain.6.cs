@@ -786,8 +786,9 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                GlobalLog.LogError("* " + Res.Res.sMsg_Export_AnErrorAppeared + ": " + ex.Message);
                 proceed = false;
             }
 

@@ -182,6 +182,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
     {
       if (e.Button == MouseButtons.Right)
       {
+        pelnezaTVMAN.ContextMenuStrip?.Dispose();
         pelnezaTVMAN.ContextMenuStrip = null;
         IList nodes = pelnezaTVMAN.SelectedNodes;
         if (nodes.Count == 0)
@@ -369,12 +370,14 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
       if (ucpcMAN != null)
       {
         ucpcMAN.Visible = false;
+        ucpcMAN.Dispose();
       }
       ucpcMAN = null;
 
       if (pelnezaTVMAN != null)
       {
         pelnezaTVMAN.Visible = false;
+        pelnezaTVMAN.Dispose();
       }
       pelnezaTVMAN = null;
     }

@@ -83,7 +83,9 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
 
         private void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            this.DialogResult = DialogResult.OK;
+            if (e.Error != null)
+                MessageBox.Show(this, e.Error.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+            this.DialogResult = e.Error == null ? DialogResult.OK : DialogResult.Abort;
             this.Close();
         }
 

@@ -230,9 +230,9 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
             PELNEZAMain.startTime = DateTime.Now;
             PELNEZAMain.StartTimerProgress();
 
-            try
+            for (int i = 0; i < maxVal; i++)
             {
-                for (int i = 0; i < maxVal; i++)
+                try
                 {
                     GCPMan article = articles[i];
                     int actualVal = i + 1;
@@ -260,11 +260,11 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
                     else
                         render.ExportedError++;
                 }
-            }
-            catch (Exception ex)
-            {
-                render.ExportedError++;
-                GlobalLog.LogError("* " + Res.Res.sMsg_Export_AnErrorAppeared + ": " + ex.Message);
+                catch (Exception ex)
+                {
+                    render.ExportedError++;
+                    GlobalLog.LogError("* " + Res.Res.sMsg_Export_AnErrorAppeared + ": " + ex.Message);
+                }
             }
 
             PELNEZAMain.timer.Stop();
