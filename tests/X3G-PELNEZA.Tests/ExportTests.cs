@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
@@ -219,6 +220,41 @@ namespace X3GPELNEZA.Tests
                     PluginMain.FDlm.RenderAll = false;
                     PluginHost.CloseMainWindow();
                 }
+            });
+        }
+
+        [Fact]
+        public void FailedRenderGivesNoImageAndTheObxCopyMakesItsFolder()
+        {
+            PluginHost.Run(() =>
+            {
+                PELNEZAMain window = NewProject(PRJType.OBX);
+                List<X3g.Plugin.DbEntity> entities = new List<X3g.Plugin.DbEntity> { new X3g.Plugin.DbEntity() };
+                string image = Path.Combine(PluginHost.Root, "Failed-" + Guid.NewGuid().ToString("N") + ".jpg");
+
+                // the OpenGL renderer gives no image of width 0
+                Assert.Equal(string.Empty, BRAMETRA.X3gPlugin.GCPlugin.Export.RenderImage(new GCPProfile(PluginMain.predefinedProfiles[0]) { Width = -1 }, entities, image));
+
+                // a host without the OSPRay renderer
+                FieldInfo renderers = typeof(X3g.Plugin.RendererManager).GetField("mRenderers", BindingFlags.NonPublic | BindingFlags.Instance);
+                var hostRenderers = (Dictionary<string, X3g.Plugin.Renderer>)renderers.GetValue(Planner.Renderer);
+                X3g.Plugin.Renderer ospray = hostRenderers["OSPRay"];
+                hostRenderers.Remove("OSPRay");
+                try
+                {
+                    Assert.Equal(image, new OSPRay().RenderCamera(new GCPProfile(PluginMain.predefinedProfiles[2]), entities, image));
+                }
+                finally
+                {
+                    hostRenderers["OSPRay"] = ospray;
+                }
+
+                // the OBX file goes into a project folder that the export folder does not have yet
+                BRAMETRA.X3gPlugin.GCPlugin.Export.SaveObxFileToExportDir();
+                string projectFolder = Path.Combine(PluginMain.AppSettings.ExportPath, "OBX-Export", Path.GetFileNameWithoutExtension(PluginMain.AppSettings.ProjectFile));
+                Assert.True(File.Exists(Path.Combine(projectFolder, PluginMain.AppSettings.obxFile)));
+
+                PluginHost.CloseMainWindow();
             });
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -318,6 +319,32 @@ namespace X3GPELNEZA.Tests
 
                 PluginHost.CloseMainWindow();
             });
+        }
+
+        [Fact]
+        public void ProfileCopyKeepsItsResolutionAndADottedNameIsListedWhole()
+        {
+            PluginHost.Run(() =>
+            {
+                GCPProfile source = new GCPProfile(PluginMain.predefinedProfiles[0]) { Name = "Shelf 1.5", FixedResolution = false, MaxRes = 1500 };
+                GCPProfile copy = PluginMain.FProfileManager.CreateProfileFrom(source, source.Name, true);
+                try
+                {
+                    Assert.False(copy.FixedResolution);
+                    Assert.Equal(1500, copy.MaxRes);
+                    Assert.Contains(copy.Name, PluginMain.FProfileManager.GetProfiles(true));
+                }
+                finally
+                {
+                    PluginMain.FProfileManager.DeleteProfile(copy.Name, true);
+                }
+            });
+        }
+
+        [Fact]
+        public void AnArticleWithoutPropertiesHasAnEmptyPropertyList()
+        {
+            PluginHost.Run(() => Assert.Empty(Traversal.GetProperties("@lumaro_lamp", "L90", string.Empty)));
         }
 
         #region Helpers

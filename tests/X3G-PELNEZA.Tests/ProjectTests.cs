@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -217,6 +218,157 @@ namespace X3GPELNEZA.Tests
 
                 PluginHost.CloseMainWindow();
             });
+        }
+
+        [Fact]
+        public void ManufacturerTreeKeepsItsOwnSelectionCheckedNodesAndBackup()
+        {
+            PluginHost.Run(() =>
+            {
+                PELNEZAMain window = NewProject(PRJType.MAN);
+                PELNEZATreeViewMAN tree = PELNEZAMain.pelnezaTVMAN;
+                PluginHost.Call(window, "TStripMenuItemCheckAll_Click", null, EventArgs.Empty);
+                TreeNode c10 = tree.Root.Nodes[0].Nodes[0];
+                tree.SelectedNodes = new ArrayList { c10 };
+                int all = Nodes(tree.Nodes).Count();
+
+                // the checked nodes leave the selection as it is; another tree does not take it
+                Assert.Equal(all, tree.CheckedNodes.Count);
+                Assert.Equal(all, tree.CheckedNodes.Count);
+                new PELNEZATreeViewMAN().Dispose();
+                Assert.Equal(new ArrayList { c10 }, tree.SelectedNodes);
+
+                // a backup before each search holds the objects once; a search that finds nothing is restored
+                tree.BackupTree();
+                tree.BackupTree();
+                Assert.Equal(all, tree.BackupObjects.Count);
+                Assert.Equal(0, tree.FilterTree("nothing"));
+                tree.RestoreTree();
+                Assert.Equal(all, Nodes(tree.Nodes).Count());
+
+                // a manufacturer without articles gives an empty tree
+                PluginHost.Call(window, "bw_RunWorkerCompleted", null, new RunWorkerCompletedEventArgs(new object[] { new TreeView().Nodes }, null, false));
+                Assert.Empty(tree.Nodes);
+
+                PluginHost.CloseMainWindow();
+            });
+        }
+
+        [Fact]
+        public void ObxTreeChecksCollapsedFoldersAndKeepsItsOwnSelectionCheckedNodesAndBackup()
+        {
+            PluginHost.Run(() =>
+            {
+                PELNEZAMain window = NewProject(PRJType.OBX);
+                PELNEZATreeViewOBX tree = PELNEZAMain.pelnezaTVOBX;
+                TreeNode meeting = tree.Nodes[1];
+                int all = Nodes(tree.Nodes).Count();
+
+                // checking all while the folders are collapsed checks the folders wholly
+                tree.ExpandAll();
+                tree.UncheckAllNodes(tree.Nodes);
+                tree.CollapseAll();
+                tree.CheckAllNodes(tree.Nodes);
+                Assert.Equal(2, ((GCPManOBX)meeting.Tag).checkStatus);
+
+                tree.SelectedNodes = new ArrayList { meeting.Nodes[0] };
+                Assert.Equal(all, tree.CheckedNodes.Count);
+                Assert.Equal(all, tree.CheckedNodes.Count);
+                new PELNEZATreeViewOBX().Dispose();
+                Assert.Equal(new ArrayList { meeting.Nodes[0] }, tree.SelectedNodes);
+
+                tree.BackupTree();
+                tree.BackupTree();
+                Assert.Equal(all, tree.BackupObjects.Count);
+                tree.RestoreTree();
+                Assert.Equal(all, Nodes(tree.Nodes).Count());
+
+                // a folder whose articles have other profiles shows that its profile varies
+                var folder = new GCPManOBX { hasChildrens = true, Childrens = new List<GCPManOBX> { new GCPManOBX { Profile = "A" }, new GCPManOBX { Profile = "B" } } };
+                MethodInfo getProfile = typeof(PELNEZAMain).GetMethod("GetProfile", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(GCPManOBX) }, null);
+                Assert.Equal(Res.sMsg_ProfileVaries, getProfile.Invoke(window, new object[] { folder }));
+
+                PluginHost.CloseMainWindow();
+            });
+        }
+
+        [Fact]
+        public void CatalogArticlesAreReadPastBadRowsAndLeftoverFilesAndAFailureIsShown()
+        {
+            PluginHost.Run(() =>
+            {
+                PluginHost.Reset();
+                string package = Path.Combine(PluginHost.Root, "Package-" + Guid.NewGuid().ToString("N"));
+                Directory.CreateDirectory(Path.Combine(package, "db"));
+                Directory.CreateDirectory(Path.Combine(package, "cat"));
+                GCPCatalog catalog = new GCPCatalog { path = package, manufacturer = "brametra" };
+
+                // a row without program leaves the rows after it
+                File.WriteAllLines(Path.Combine(package, "db", "ocd_article.csv"), new[] { "X1;S;BRA;;X1_S;X1_L", "X2;S;BRA;DESK;X2_S;X2_L" });
+                int before = PluginMain.manCatalogsToSave.Count;
+                PluginMain.AppSettings.GetArticlesFromDB(catalog, new List<GCPArticles>());
+                Assert.Equal(new[] { "X2" }, PluginMain.manCatalogsToSave.Skip(before).Select(article => article.name));
+                PluginMain.manCatalogsToSave.RemoveRange(before, PluginMain.manCatalogsToSave.Count - before);
+
+                // files left in the temporary folder by an earlier run
+                string temp = Path.Combine(Path.GetTempPath(), "gcp_temp");
+                Directory.CreateDirectory(temp);
+                File.WriteAllText(Path.Combine(temp, "left.csv"), string.Empty);
+                using (ZipArchive zip = ZipFile.Open(Path.Combine(package, "cat", "xcf.zip"), ZipArchiveMode.Create))
+                {
+                    using (StreamWriter writer = new StreamWriter(zip.CreateEntry("article.csv").Open())) writer.Write("\"X2\";\"\";\"\";\"\";\"G\";\"\";\"\"");
+                    using (StreamWriter writer = new StreamWriter(zip.CreateEntry("resource.csv").Open())) writer.Write("\"X2\";\"\";\"\";\"ZF\";\"x2.dwg\"");
+                }
+                Assert.Equal("x2.dwg", PluginMain.AppSettings.GetGraphicArticleInfo(catalog, "X2"));
+                Directory.CreateDirectory(temp);
+                File.WriteAllText(Path.Combine(temp, "left.csv"), string.Empty);
+                File.Delete(Path.Combine(package, "db", "ocd_article.csv"));
+                File.WriteAllText(Path.Combine(package, "db", "pdata.ebase"), string.Empty);
+                PluginMain.AppSettings.GetArticlesFromDB(catalog, new List<GCPArticles>());
+                Assert.False(Directory.Exists(temp));
+
+                // a package whose graphics archive cannot be read is reported, not taken as read
+                string broken = Path.Combine(PluginHost.Root, "Package-" + Guid.NewGuid().ToString("N"));
+                Directory.CreateDirectory(Path.Combine(broken, "db"));
+                Directory.CreateDirectory(Path.Combine(broken, "cat"));
+                File.WriteAllLines(Path.Combine(broken, "db", "ocd_article.csv"), new[] { "X3;S;BRA;DESK;X3_S;X3_L" });
+                File.WriteAllText(Path.Combine(broken, "cat", "xcf.zip"), "no archive");
+                PluginMain.catalog.Clear();
+                PluginMain.catalog.Add(new GCPCatalog { path = broken, manufacturer = "brametra" });
+                before = PluginMain.manCatalogsToSave.Count;
+                using (ProgressFormNew progress = new ProgressFormNew())
+                {
+                    Assert.Equal(DialogResult.Abort, progress.ShowDialog());
+                }
+                PluginMain.catalog.Clear();
+                PluginMain.manCatalogsToSave.RemoveRange(before, PluginMain.manCatalogsToSave.Count - before);
+                Assert.Single(PluginHost.Messages);
+
+                // programs of the same name of two manufacturers each keep their articles
+                List<GCPMan> models = GCPMan.CreateModels(new List<GCPMan>
+                {
+                    new GCPMan { isArticle = true, manufacturer = "brametra", program = "desk" },
+                    new GCPMan { isArticle = true, manufacturer = "lumaro", program = "desk" }
+                });
+                Assert.Equal(new[] { 1, 1 }, models.Where(model => model.isProgram).Select(program => program.Childrens.Count));
+            });
+        }
+
+        [Fact]
+        public void DataFolderInformationGathersEveryCatalogAndItsDependencies()
+        {
+            string root = Path.Combine(PluginHost.Root, "Data-" + Guid.NewGuid().ToString("N"));
+            foreach (string program in new[] { "one", "two" })
+            {
+                string cat = Path.Combine(root, "man", program, "EU", "1", "cat");
+                Directory.CreateDirectory(cat);
+                File.WriteAllText(Path.Combine(cat, "article.csv"), "A;B;C;D;E;F;::base::" + program);
+            }
+
+            new dsr(root, null).Execute();
+
+            Assert.Equal(new[] { "::base::one", "::base::two" }, dsr.depends.OrderBy(d => d));
+            Assert.Equal(new[] { "one", "two" }, dsr.infos.Select(info => info.program).OrderBy(p => p));
         }
 
         [Fact]
