@@ -1,3 +1,4 @@
+using BRAMETRA.Logging;
 using BRAMETRA.X3gPlugin.GCPlugin.Res;
 using BRAMETRA.X3gPlugin.GCPlugin.Views;
 using IniParser;
@@ -20,6 +21,8 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
 {
   public class GCPSettings
   {
+    private static readonly ILogger GlobalLog = LoggingFramework.GetLogger("Settings");
+
     public string OFMLPath { get; set; }
     public string obxFile { get; set; }
     public string manufacturer { get; set; }
@@ -489,7 +492,8 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
         File.WriteAllBytes(Path.Combine(tempFolder, appEbase), Properties.Resources.ebase);
 
         File.Copy(dataDB, tmpDataBase);
-        dsr.LaunchCommandLineApp(tempFolder, tmpDataBase, out errorMessage);
+        if (!dsr.LaunchCommandLineApp(tempFolder, tmpDataBase, out errorMessage))
+          GlobalLog.LogError("* Error reading the articles of " + item.path + ": " + errorMessage);
 
         AddArticlesFromDB(tmpDataArticle, item, articles);
 
