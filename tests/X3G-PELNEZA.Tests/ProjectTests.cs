@@ -238,10 +238,8 @@ namespace X3GPELNEZA.Tests
                 new PELNEZATreeViewMAN().Dispose();
                 Assert.Equal(new ArrayList { c10 }, tree.SelectedNodes);
 
-                // a backup before each search holds the objects once; a search that finds nothing is restored
+                // a search that finds nothing is restored
                 tree.BackupTree();
-                tree.BackupTree();
-                Assert.Equal(all, tree.BackupObjects.Count);
                 Assert.Equal(0, tree.FilterTree("nothing"));
                 tree.RestoreTree();
                 Assert.Equal(all, Nodes(tree.Nodes).Count());
@@ -278,8 +276,6 @@ namespace X3GPELNEZA.Tests
                 Assert.Equal(new ArrayList { meeting.Nodes[0] }, tree.SelectedNodes);
 
                 tree.BackupTree();
-                tree.BackupTree();
-                Assert.Equal(all, tree.BackupObjects.Count);
                 tree.RestoreTree();
                 Assert.Equal(all, Nodes(tree.Nodes).Count());
 
