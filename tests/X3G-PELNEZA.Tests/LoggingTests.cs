@@ -81,21 +81,25 @@ namespace X3GPELNEZA.Tests
         [Fact]
         public void ThreadsAskingForTheSameNewNameAtOnceGetOneLogger()
         {
-            for (int round = 0; round < 300; round++)
+            const int rounds = 300;
+            var start = new Barrier(4);
+            var loggers = new object[rounds, 4];
+            Thread[] threads = Enumerable.Range(0, 4).Select(i => new Thread(() =>
             {
-                string name = "LoggingTests.Thread" + round;
-                var start = new Barrier(4);
-                var loggers = new object[4];
-                Thread[] threads = Enumerable.Range(0, 4).Select(i => new Thread(() =>
+                for (int round = 0; round < rounds; round++)
                 {
                     start.SignalAndWait();
-                    try { loggers[i] = LoggingFramework.GetLogger(name); }
-                    catch (Exception e) { loggers[i] = e; }
-                })).ToArray();
-                foreach (Thread thread in threads) thread.Start();
-                foreach (Thread thread in threads) thread.Join();
+                    try { loggers[round, i] = LoggingFramework.GetLogger("LoggingTests.Thread" + round); }
+                    catch (Exception e) { loggers[round, i] = e; }
+                }
+            })).ToArray();
+            foreach (Thread thread in threads) thread.Start();
+            foreach (Thread thread in threads) thread.Join();
 
-                Assert.All(loggers, logger => Assert.Same(LoggingFramework.GetLogger(name), logger));
+            for (int round = 0; round < rounds; round++)
+            {
+                ILogger logger = LoggingFramework.GetLogger("LoggingTests.Thread" + round);
+                for (int i = 0; i < 4; i++) Assert.Same(logger, loggers[round, i]);
             }
         }
 

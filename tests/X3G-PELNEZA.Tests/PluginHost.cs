@@ -33,7 +33,12 @@ namespace X3GPELNEZA.Tests
 
         private static void Start()
         {
-            uiThread = new Thread(() => { foreach (Action action in work.GetConsumingEnumerable()) action(); });
+            uiThread = new Thread(() =>
+            {
+                // as on the host's UI thread, background work reports back to this thread
+                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                foreach (Action action in work.GetConsumingEnumerable()) action();
+            });
             uiThread.IsBackground = true;
             uiThread.SetApartmentState(ApartmentState.STA);
             uiThread.Start();
@@ -53,10 +58,13 @@ namespace X3GPELNEZA.Tests
             });
         }
 
-        /// <summary> Runs the action on the UI thread and waits for it; its exception is thrown here. </summary>
+        private static bool stuck;
+
+        /// <summary> Runs the action on the UI thread and waits for it; its exception is thrown here, and a step that does not end fails. </summary>
         public static void Run(Action action)
         {
             if (uiThread == null) Start();
+            if (stuck) throw new TimeoutException("the UI thread is still in an earlier step");
             ExceptionDispatchInfo error = null;
             var done = new ManualResetEventSlim();
             work.Add(() =>
@@ -65,7 +73,11 @@ namespace X3GPELNEZA.Tests
                 catch (Exception e) { error = ExceptionDispatchInfo.Capture(e); }
                 finally { done.Set(); }
             });
-            done.Wait();
+            if (!done.Wait(TimeSpan.FromMinutes(2)))
+            {
+                stuck = true;
+                throw new TimeoutException("the step did not end on the UI thread");
+            }
             error?.Throw();
         }
 
