@@ -274,7 +274,7 @@ namespace X3GPELNEZA.Tests
                 }
                 else
                 {
-                    AnswerFileDialog(form, SampleObx);
+                    PluginHost.AnswerFileDialog(form, SampleObx);
                 }
             };
             ClickMenu(window, 0);
@@ -339,15 +339,6 @@ namespace X3GPELNEZA.Tests
         private static void ClickMenu(PELNEZAMain window, int index)
         {
             PluginHost.Field<MenuStrip>(window, "menuStripGC").Items[index].PerformClick();
-        }
-
-        private static void AnswerFileDialog(Form form, string file)
-        {
-            FieldInfo owner = form.GetType().GetField("owner", BindingFlags.NonPublic | BindingFlags.Instance);
-            FileDialog dialog = owner == null ? null : owner.GetValue(form) as FileDialog;
-            if (dialog == null) return;
-            ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog)).Text = file;
-            ((Button)typeof(FileDialog).GetField("openSaveButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog)).PerformClick();
         }
 
         /// <summary> Image file of a manufacturer project's article: article-profile-camera. </summary>

@@ -139,6 +139,18 @@ namespace X3GPELNEZA.Tests
             Messages.Clear();
         }
 
+        /// <summary> Answers a file dialog (a form under Mono) with the file, from the file's folder: the dialog may start in a folder that is gone. </summary>
+        public static void AnswerFileDialog(Form form, string file)
+        {
+            FieldInfo owner = form.GetType().GetField("owner", BindingFlags.NonPublic | BindingFlags.Instance);
+            FileDialog dialog = owner == null ? null : owner.GetValue(form) as FileDialog;
+            if (dialog == null) return;
+            object view = typeof(FileDialog).GetField("mwfFileView", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
+            view.GetType().GetMethod("ChangeDirectory", new[] { typeof(object), typeof(string) }).Invoke(view, new object[] { null, Path.GetDirectoryName(file) });
+            ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog)).Text = file;
+            ((Button)typeof(FileDialog).GetField("openSaveButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog)).PerformClick();
+        }
+
         /// <summary> A private field of the object (a control of a form). </summary>
         public static T Field<T>(object owner, string name)
         {

@@ -361,7 +361,7 @@ namespace X3GPELNEZA.Tests
                     PluginHost.Field<RadioButton>(form, type == PRJType.MAN ? "radioButton_Manufacturer" : "radioButton_Dealer").Checked = true;
                     PluginHost.Field<Button>(form, "btn_Ok").PerformClick();
                 }
-                AnswerFileDialog(form, Path.Combine(Path.GetDirectoryName(typeof(ProfileConfigTests).Assembly.Location), "Data", "sample.obx"));
+                PluginHost.AnswerFileDialog(form, Path.Combine(Path.GetDirectoryName(typeof(ProfileConfigTests).Assembly.Location), "Data", "sample.obx"));
             };
             PluginHost.Field<MenuStrip>(window, "menuStripGC").Items[0].PerformClick();
             PluginHost.Dialogs = null;
@@ -388,22 +388,12 @@ namespace X3GPELNEZA.Tests
             PluginHost.Call(window, "PelnezaTVMAN_MouseClick", PELNEZAMain.pelnezaTVMAN, new MouseEventArgs(button, 1, 0, 0, 0));
         }
 
-        /// <summary> Answers a file dialog (a form under Mono) with the file. </summary>
-        private static void AnswerFileDialog(Form form, string file)
-        {
-            FieldInfo owner = form.GetType().GetField("owner", BindingFlags.NonPublic | BindingFlags.Instance);
-            FileDialog dialog = owner == null ? null : owner.GetValue(form) as FileDialog;
-            if (dialog == null) return;
-            ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog)).Text = file;
-            ((Button)typeof(FileDialog).GetField("openSaveButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog)).PerformClick();
-        }
-
         /// <summary> Answers the next name dialogs (new, rename, name taken) with the name, a file dialog with the file. </summary>
         private static void AnswerName(string name, string file = null)
         {
             PluginHost.Dialogs = form =>
             {
-                AnswerFileDialog(form, file);
+                PluginHost.AnswerFileDialog(form, file);
                 RenameProfile dialog = form as RenameProfile;
                 if (dialog == null) return;
                 dialog.textBox_Profile.Text = name;

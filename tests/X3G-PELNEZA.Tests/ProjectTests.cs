@@ -404,7 +404,7 @@ namespace X3GPELNEZA.Tests
                 }
                 else
                 {
-                    AnswerFileDialog(form, SampleObx);
+                    PluginHost.AnswerFileDialog(form, SampleObx);
                 }
             };
             ClickMenu(window, 0);
@@ -424,16 +424,7 @@ namespace X3GPELNEZA.Tests
         /// <summary> Answers the next file dialog with the file. </summary>
         private static void AnswerFileDialog(string file)
         {
-            PluginHost.Dialogs = form => AnswerFileDialog(form, file);
-        }
-
-        private static void AnswerFileDialog(Form form, string file)
-        {
-            FieldInfo owner = form.GetType().GetField("owner", BindingFlags.NonPublic | BindingFlags.Instance);
-            FileDialog dialog = owner == null ? null : owner.GetValue(form) as FileDialog;
-            if (dialog == null) return;
-            ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog)).Text = file;
-            ((Button)typeof(FileDialog).GetField("openSaveButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog)).PerformClick();
+            PluginHost.Dialogs = form => PluginHost.AnswerFileDialog(form, file);
         }
 
         /// <summary> The manufacturer tree is filled in the background: waits for it. </summary>
