@@ -1,6 +1,6 @@
 // Stand-in for the host program: loads the plug-in X3G-PELNEZA.dll from a folder and shows a host main window
 // with one button per action the plug-in registers.
-//   X3gHost.exe [plug-in folder]   (default: 003_BRAMETRA/src/bin/Debug/net48 of this repository)
+//   X3gHost.exe [plug-in folder]   (default: BRAMETRA/src/bin/Debug/net48 of this repository)
 using System;
 using System.IO;
 using System.Linq;
@@ -56,7 +56,7 @@ namespace X3gHost
         {
             string dir = AppDomain.CurrentDomain.BaseDirectory;
             string repo = Path.GetFullPath(Path.Combine(dir, "..", "..", "..", "..", ".."));
-            return Path.Combine(repo, "003_BRAMETRA", "src", "bin", "Debug", "net48");
+            return Path.Combine(repo, "BRAMETRA", "src", "bin", "Debug", "net48");
         }
     }
 }
