@@ -62,35 +62,35 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
 
             //letzten Eintrag von erg im code stehen haben
             code = erg + ".getPropSpecs()";
-            string output_1 = oiEval.Eval(code);
+            string propSpecs = oiEval.Eval(code);
 
-            if (string.IsNullOrEmpty(output_1))
+            if (string.IsNullOrEmpty(propSpecs))
             {
                 oiEval.Eval("c.remove(" + erg + ")");
                 return null;
             }
 
-            output_1 = output_1.Substring(2, Math.Max(0, output_1.Length - 3));
+            propSpecs = propSpecs.Substring(2, Math.Max(0, propSpecs.Length - 3));
 
-            string[] s1 = output_1.Split(new string[] { "]," }, StringSplitOptions.RemoveEmptyEntries);
+            string[] propSpecList = propSpecs.Split(new string[] { "]," }, StringSplitOptions.RemoveEmptyEntries);
 
-            foreach (string s2 in s1)
+            foreach (string propSpec in propSpecList)
             {
-                string[] s3 = s2.Substring(1, s2.Length - 1).Split(',');
+                string[] specFields = propSpec.Substring(1, propSpec.Length - 1).Split(',');
 
-                if (s3.Count() > 8)
+                if (specFields.Count() > 8)
                 {
-                    if (s3[7].Trim().Equals("3"))
+                    if (specFields[7].Trim().Equals("3"))
                     {
                         PropsObjInfos poi = new PropsObjInfos();
 
-                        string p = s3[0].Trim();
+                        string p = specFields[0].Trim();
                         poi.prop = p;
                         if (p[0] == '[')
                         {
                             poi.prop = p.Substring(1, p.Length - 1);
                         }
-                        poi.propValue = s3[5].Trim().Replace("\"", "");
+                        poi.propValue = specFields[5].Trim().Replace("\"", "");
 
                         poiList.Add(poi);
                     }
@@ -122,7 +122,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
             //return value
             string code = string.Empty;
             string erg = string.Empty;
-            string tmp = string.Empty;
+            string propValue = string.Empty;
 
             string propValues = string.Empty;
 
@@ -131,9 +131,9 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
             {
                 //get value from article
                 code = pArticle + ".getPropValue(" + s + ")";
-                tmp = oiEval.Eval(code);
+                propValue = oiEval.Eval(code);
 
-                propValues = propValues + "_" + tmp;
+                propValues = propValues + "_" + propValue;
             }
 
             oiEval = null;
