@@ -359,15 +359,15 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
 			mnu_file_close.Image = Resources.acFileClose_16;
 			mnu_file_close.Click += new System.EventHandler(this.CloseProject_Click);
 
-			System.Windows.Forms.ToolStripMenuItem mnu_file_002 = new ToolStripMenuItem();
-			mnu_file_002.Text = Res.Res.sMsg_Menu_Export;
-			mnu_file_002.Image = Resources.acStartPlay_16;
-			mnu_file_002.Click += new System.EventHandler(this.ExportStart_Click);
+			System.Windows.Forms.ToolStripMenuItem mnu_file_export = new ToolStripMenuItem();
+			mnu_file_export.Text = Res.Res.sMsg_Menu_Export;
+			mnu_file_export.Image = Resources.acStartPlay_16;
+			mnu_file_export.Click += new System.EventHandler(this.ExportStart_Click);
 
-			System.Windows.Forms.ToolStripMenuItem mnu_file_01 = new ToolStripMenuItem();
-			mnu_file_01.Text = Res.Res.sMsg_Menu_Settings;
-			mnu_file_01.Image = Resources.acSettings_16;
-			mnu_file_01.Click += new System.EventHandler(this.OpenSettings_Click);
+			System.Windows.Forms.ToolStripMenuItem mnu_file_settings = new ToolStripMenuItem();
+			mnu_file_settings.Text = Res.Res.sMsg_Menu_Settings;
+			mnu_file_settings.Image = Resources.acSettings_16;
+			mnu_file_settings.Click += new System.EventHandler(this.OpenSettings_Click);
 
 			System.Windows.Forms.ToolStripMenuItem mnu_file_help = new ToolStripMenuItem();
 			mnu_file_help.Text = Res.Res.sMsg_Menu_Help;
@@ -388,9 +388,9 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
 			menuStripGC.Items.Add(mnu_file_saveas);
 			menuStripGC.Items.Add(mnu_file_close);
 			menuStripGC.Items.Add(new System.Windows.Forms.ToolStripSeparator());
-			menuStripGC.Items.Add(mnu_file_002);
+			menuStripGC.Items.Add(mnu_file_export);
 			menuStripGC.Items.Add(new System.Windows.Forms.ToolStripSeparator());
-			menuStripGC.Items.Add(mnu_file_01);
+			menuStripGC.Items.Add(mnu_file_settings);
 			menuStripGC.Items.Add(new System.Windows.Forms.ToolStripSeparator());
 			menuStripGC.Items.Add(mnu_file_help);
 
