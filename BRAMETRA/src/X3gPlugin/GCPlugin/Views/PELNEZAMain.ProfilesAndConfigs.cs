@@ -36,13 +36,13 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
             if (res == System.Windows.Forms.DialogResult.No)
                 return;
 
-            bool UseProjectPath = !PluginMain.AppSettings.IsProjectOpened();
+            bool isGlobalProfile = !PluginMain.AppSettings.IsProjectOpened();
             var curIndex = comboBox_Profile.SelectedIndex;
-            if (!PluginMain.FProfileManager.DeleteProfile(comboBox_Profile.Text, UseProjectPath))
+            if (!PluginMain.FProfileManager.DeleteProfile(comboBox_Profile.Text, isGlobalProfile))
                 return;
 
             // reload profile list
-            PluginMain.FProfileManager.GetProfiles(UseProjectPath);
+            PluginMain.FProfileManager.GetProfiles(isGlobalProfile);
             comboBox_Profile.Items.Clear();
             foreach (string profile in PluginMain.FProfileManager.Profiles)
             {
@@ -57,11 +57,11 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
                 } else {
                     comboBox_Profile.SelectedIndex = PluginMain.FProfileManager.Profiles.Count - 1;
                 }
-                selectedProfile = PluginMain.FProfileManager.LoadProfile(comboBox_Profile.Text, UseProjectPath);
+                selectedProfile = PluginMain.FProfileManager.LoadProfile(comboBox_Profile.Text, isGlobalProfile);
             }
             if(selectedProfile == null) {
                 var profile0 = PluginMain.FProfileManager.predefinedProfiles[0];
-                selectedProfile = PluginMain.FProfileManager.LoadProfile(profile0, UseProjectPath);
+                selectedProfile = PluginMain.FProfileManager.LoadProfile(profile0, isGlobalProfile);
             }
             GetProfile(selectedProfile);
 
@@ -251,7 +251,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
             if (!PluginMain.FProfileManager.editMode)
                 return;
 
-            bool UseProjectPath = !PluginMain.AppSettings.IsProjectOpened();
+            bool isGlobalProfile = !PluginMain.AppSettings.IsProjectOpened();
 
             GCPProfile newProfile = selectedProfile;
             newProfile.Name = comboBox_Profile.Text;
@@ -282,7 +282,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
             newProfile.YMagCamera = selectedProfile.YMagCamera;
             newProfile.FovCamera = selectedProfile.FovCamera;
 
-            PluginMain.FProfileManager.SaveProfile(newProfile, UseProjectPath);
+            PluginMain.FProfileManager.SaveProfile(newProfile, isGlobalProfile);
             PluginMain.FProfileManager.editMode = false;
         }
         #endregion
@@ -540,8 +540,8 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
 
         private void ImportConfig()
         {
-            bool UseProjectPath = !PluginMain.AppSettings.IsProjectOpened();
-            if (UseProjectPath)
+            bool isGlobalProfile = !PluginMain.AppSettings.IsProjectOpened();
+            if (isGlobalProfile)
             {
                 MessageBox.Show(Res.Res.sMsg_Profile_ImportProfileInfo, Res.Res.sMsg_Profile_ImportProfile, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return;
@@ -619,7 +619,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
             }
             MessageBox.Show(string.Format(Res.Res.sMsg_Profile_ImportSuccesfully), Res.Res.sMsg_Profile_ImportProfile, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 
-            if (!UseProjectPath)
+            if (!isGlobalProfile)
             {
                 List<string> configList = new List<string>();
                 foreach(GCPMan obj in PluginMain.listAllCatalogsInTree) {
