@@ -60,8 +60,8 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
                 selectedProfile = PluginMain.FProfileManager.LoadProfile(comboBox_Profile.Text, isGlobalProfile);
             }
             if(selectedProfile == null) {
-                var profile0 = PluginMain.FProfileManager.predefinedProfiles[0];
-                selectedProfile = PluginMain.FProfileManager.LoadProfile(profile0, isGlobalProfile);
+                var predefinedProfile = PluginMain.FProfileManager.predefinedProfiles[0];
+                selectedProfile = PluginMain.FProfileManager.LoadProfile(predefinedProfile, isGlobalProfile);
             }
             GetProfile(selectedProfile);
 
@@ -132,15 +132,15 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
                     PluginMain.AppSettings.SetSaved(false);
                     obj.Profile = selectedProfile.Name;
                     if(obj.isProgram) {
-                        foreach(GCPMan todo in obj.Childrens) {
-                            todo.Profile = selectedProfile.Name;
+                        foreach(GCPMan article in obj.Childrens) {
+                            article.Profile = selectedProfile.Name;
                         }
                     }
                     if(obj.isManufacturer) {
                         foreach(GCPMan prog in obj.Childrens) {
                             prog.Profile = selectedProfile.Name;
-                            foreach(GCPMan todo in prog.Childrens) {
-                                todo.Profile = selectedProfile.Name;
+                            foreach(GCPMan article in prog.Childrens) {
+                                article.Profile = selectedProfile.Name;
                             }
                         }
                     }
@@ -509,8 +509,8 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
 
             var oldName = comboBox_Config.Text;
             PluginMain.FProfileManager.GetProjectConfigsDir();
-            var folderStr = string.Empty;
-            if(!PluginMain.FProfileManager.RenameConfig(comboBox_Config.Text, out folderStr))
+            var newName = string.Empty;
+            if(!PluginMain.FProfileManager.RenameConfig(comboBox_Config.Text, out newName))
                 return;
 
             // reload profile list
@@ -524,11 +524,11 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
             // load renamed profile
             if (PluginMain.FProfileManager.Configs.Count > 0)
             {
-                comboBox_Config.Text = folderStr;
-                PluginMain.FProfileManager.LoadConfig(folderStr);
+                comboBox_Config.Text = newName;
+                PluginMain.FProfileManager.LoadConfig(newName);
             }
 
-            UpdateConfigName(oldName, folderStr);
+            UpdateConfigName(oldName, newName);
 
             if (PluginMain.AppSettings.IsProjectOpened())
             {
