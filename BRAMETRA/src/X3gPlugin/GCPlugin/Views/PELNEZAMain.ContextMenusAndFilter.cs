@@ -449,8 +449,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
             {
                 foreach (DbEntity dbEntity in entityInserted)
                 {
-                    var isArticle = Planner.Articles.IsArticle(dbEntity.Id);
-                    if (isArticle)
+                    if (Planner.Articles.IsArticle(dbEntity.Id))
                     {
                         entity = Planner.Articles.GetArticleEntity(dbEntity.Id);
                         dbEntityInsert = DbEntity.FromId(entity.Id);

@@ -364,8 +364,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
                 comboBox_RenderStyle.Enabled = false;
             }
 
-            var fixedRes = selectedProfile.FixedResolution;
-            if(fixedRes) {
+            if(selectedProfile.FixedResolution) {
                 pnl_FreeRes.Visible = false;
                 pnl_FixedRes.Visible = true;
                 checkBox_ZoomToExtents.Enabled = true;
