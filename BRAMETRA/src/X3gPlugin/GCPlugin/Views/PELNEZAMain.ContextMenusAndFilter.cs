@@ -495,13 +495,13 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
                 File.Copy(templPath, tempTemplatePath, true);
 
                 // save planner cameras
-                var vecTargetBackup = Utils.SavePlannerCameras();
+                var savedCameras = Utils.SavePlannerCameras();
 
                 // load template into planner 
                 Planner.Document.LoadPlanning(tempTemplatePath);
 
                 // read planner cameras
-                Utils.LoadPlannerCameras(vecTargetBackup);
+                Utils.LoadPlannerCameras(savedCameras);
 
                 // switch back to normal directory
                 Directory.SetCurrentDirectory(Utils.GetDesktopDir());

@@ -571,11 +571,11 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
 			UpdateUI_ClearConfig();
 
 			// save Planner cameras
-			string xml = Utils.SavePlannerCameras();
+			string savedCameras = Utils.SavePlannerCameras();
 			// delete current planning
 			Planner.Document.NewPlanning();
 			// reload some Planner cameras
-			Utils.LoadPlannerCameras(xml);
+			Utils.LoadPlannerCameras(savedCameras);
 
 			// Success! The project is closed
 			Directory.SetCurrentDirectory(Utils.GetDesktopDir());

@@ -410,7 +410,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
         #region Enviro
         private bool SaveCurrentPlanningAsTemplateForOSPRay(string templateFile)
         {
-            string tmpPath = Utils.SavePlannerCameras();
+            string savedCameras = Utils.SavePlannerCameras();
 
             foreach (CameraEntity camera in Planner.Document.Cameras.GetAllCameras())
             {
@@ -422,7 +422,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
             }
 
             bool res = Planner.Document.SavePlanning(templateFile, DocumentFileFormat.DocumentFileFormatPlannerTemporaryFile, true);
-            Utils.LoadPlannerCameras(tmpPath);
+            Utils.LoadPlannerCameras(savedCameras);
             Directory.SetCurrentDirectory(Utils.GetDesktopDir());
             if (!res)
                 return false;
