@@ -416,14 +416,14 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
 
                 if (entity == null && PluginMain.AppSettings.InsertArticleByPackage)
                 {
-                    string manID = PluginMain.FDlm.GetMan(selectedItemAsMAN.manufacturerId);
-                    string catProg = PluginMain.FDlm.GetCatalogPackageName(manID, selectedItemAsMAN.article);
-                    string ArticleProg = PluginMain.FDlm.GetArticlePackageName(manID, selectedItemAsMAN.article);
+                    string manName = PluginMain.FDlm.GetMan(selectedItemAsMAN.manufacturerId);
+                    string catalogPackageName = PluginMain.FDlm.GetCatalogPackageName(manName, selectedItemAsMAN.article);
+                    string articlePackageName = PluginMain.FDlm.GetArticlePackageName(manName, selectedItemAsMAN.article);
 
 
                     articleEntity = Planner.Articles.InsertArticleByPackage(
-                        catProg,
-                        ArticleProg,
+                        catalogPackageName,
+                        articlePackageName,
                         selectedItemAsMAN.article,
                         selectedItemAsMAN.varCode, false, PluginMain.artGeoMode);
                 }
