@@ -1015,7 +1015,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
             ReadOnlyCollection<IProperty> props = dbEntity.GetPropertyProvider().GetProperties();
 
             string allvalues = string.Empty;
-            string allvalues2 = string.Empty;
+            string utbValues = string.Empty;
             foreach (IProperty p in props)
             {
                 var value = p.Value;
@@ -1024,7 +1024,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
                 {
                     foreach (PropertyValue pv in p.ValueSet)
                     {
-                        allvalues2 = allvalues2 + pv.ValueAsString + Environment.NewLine;
+                        utbValues = utbValues + pv.ValueAsString + Environment.NewLine;
                     }
                 }
             }
@@ -1035,7 +1035,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
                 ainst.Close();
             }
 
-            System.Windows.Forms.MessageBox.Show(allvalues + Environment.NewLine + Environment.NewLine + allvalues2);
+            System.Windows.Forms.MessageBox.Show(allvalues + Environment.NewLine + Environment.NewLine + utbValues);
 
             return retDbEntity;
         }
