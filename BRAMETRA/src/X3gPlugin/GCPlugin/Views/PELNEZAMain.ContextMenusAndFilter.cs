@@ -511,7 +511,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
                 System.Windows.Forms.MessageBox.Show(Res.Res.sMsg_Profile_TemplateDoesNotExist,
                     Res.Res.sMsg_Profile_ImportProfile,
                     MessageBoxButtons.OK,
-                    MessageBoxIcon.Asterisk);
+                    MessageBoxIcon.Information);
             }
         }
 

@@ -21,7 +21,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
         {
             if (!LoadPreview(true, selectedProfile))
             {
-                MessageBox.Show(Res.Res.sMsg_Profile_NothingSelected, Res.Res.sMsg_Profile_PreviewProfile, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MessageBox.Show(Res.Res.sMsg_Profile_NothingSelected, Res.Res.sMsg_Profile_PreviewProfile, MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
         }
         #endregion
@@ -491,7 +491,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
                 }
             }
             if(copyConfig != null && !configList.Contains(copyConfig.Name))
-                MessageBox.Show(string.Format(Res.Res.sMsg_Profile_ProfileNotYetAssigned + Environment.NewLine + Environment.NewLine + Res.Res.sMsg_Profile_ProfileAssignToArticle, copyConfig.Name), Res.Res.sMsg_Profile_Profile, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MessageBox.Show(string.Format(Res.Res.sMsg_Profile_ProfileNotYetAssigned + Environment.NewLine + Environment.NewLine + Res.Res.sMsg_Profile_ProfileAssignToArticle, copyConfig.Name), Res.Res.sMsg_Profile_Profile, MessageBoxButtons.OK, MessageBoxIcon.Information);
 
             if (PluginMain.AppSettings.IsProjectOpened())
             {
@@ -542,7 +542,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
             bool isGlobalProfile = !PluginMain.AppSettings.IsProjectOpened();
             if (isGlobalProfile)
             {
-                MessageBox.Show(Res.Res.sMsg_Profile_ImportProfileInfo, Res.Res.sMsg_Profile_ImportProfile, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MessageBox.Show(Res.Res.sMsg_Profile_ImportProfileInfo, Res.Res.sMsg_Profile_ImportProfile, MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return;
             }
 
@@ -590,7 +590,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
             }
             catch
             {
-                MessageBox.Show(Res.Res.sMsg_Profile_ImportProfileError, Res.Res.sMsg_Profile_ImportProfile, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                MessageBox.Show(Res.Res.sMsg_Profile_ImportProfileError, Res.Res.sMsg_Profile_ImportProfile, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
 
@@ -616,7 +616,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
                 UpdateUI();
                 UpdateUI_SetProjectName();
             }
-            MessageBox.Show(string.Format(Res.Res.sMsg_Profile_ImportSuccesfully), Res.Res.sMsg_Profile_ImportProfile, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+            MessageBox.Show(string.Format(Res.Res.sMsg_Profile_ImportSuccesfully), Res.Res.sMsg_Profile_ImportProfile, MessageBoxButtons.OK, MessageBoxIcon.Information);
 
             if (!isGlobalProfile)
             {
@@ -630,7 +630,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
                 if (PluginMain.AppSettings.ProjectType == PRJType.OBX)
                     configList.AddRange(PluginMain.obxCatalogsToSave.Select(obj => obj.Config));
                 if(config != null && !configList.Contains(config.Name))
-                    MessageBox.Show(string.Format(Res.Res.sMsg_Profile_ProfileNotYetAssigned + Environment.NewLine + Environment.NewLine + Res.Res.sMsg_Profile_ProfileAssignToArticle, config.Name), Res.Res.sMsg_Profile_Profile, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                    MessageBox.Show(string.Format(Res.Res.sMsg_Profile_ProfileNotYetAssigned + Environment.NewLine + Environment.NewLine + Res.Res.sMsg_Profile_ProfileAssignToArticle, config.Name), Res.Res.sMsg_Profile_Profile, MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
         }
 
@@ -672,10 +672,10 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
             }
             catch
             {
-                MessageBox.Show(Res.Res.sMsg_Profile_ExportProfileError, Res.Res.sMsg_Profile_ExportProfile, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                MessageBox.Show(Res.Res.sMsg_Profile_ExportProfileError, Res.Res.sMsg_Profile_ExportProfile, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
-            MessageBox.Show(string.Format(Res.Res.sMsg_Profile_ExportSuccesfully, PluginMain.FProfileManager.GetGlobalProfilesDir()), Res.Res.sMsg_Profile_ExportProfile, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+            MessageBox.Show(string.Format(Res.Res.sMsg_Profile_ExportSuccesfully, PluginMain.FProfileManager.GetGlobalProfilesDir()), Res.Res.sMsg_Profile_ExportProfile, MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
 
         private void DeleteConfig()
