@@ -129,7 +129,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin
             CommercialInfo r = Export.ExportCommercialInfo(exportPath, entities, artCode);
             if (r != null)
             {
-                Export.commInfoJson.Add((CommercialInfo)r);
+                Export.commInfoJson.Add(r);
 
                 string csv = "\"" + r.artNr_base + "\";\"" + r.artNr_final + "\";\"" + r.artNr_varcode + "\";\"" + r.manufacturer_id + "\";\"" + r.series_id + "\";";
                 csv += "\"" + r.GetTextInfo().Count.ToString() + "\";";
