@@ -530,9 +530,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin
         {
             string openGLFile = string.Empty;
 
-            System.Windows.Forms.DialogResult result = Utilities.Utils.CallStopDialog();
-
-            if (result == DialogResult.Yes)
+            if (Utilities.Utils.CallStopDialog() == DialogResult.Yes)
             {
                 PluginMain.AppSettings.Render.StopExportRequestGranted = true;
                 PluginMain.AppSettings.Render.RenderStopped = true;
