@@ -307,10 +307,10 @@ namespace BRAMETRA.X3gPlugin.GCPlugin
             }
             if (PluginMain.AppSettings.InsertArticle2D)
             {
-                profile.Renderer = 0;
+                profile.Renderer = (int)GCPProfile.GCPRenderers.OpenGL;
             }
 
-            if (profile.Renderer == 0)  //openGL:
+            if (profile.Renderer == (int)GCPProfile.GCPRenderers.OpenGL)  //openGL:
             {
                 returnValue = await RenderWithOpenGL(profile, renderEntities, returnValue);
 
@@ -674,7 +674,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin
             }
 
             string renderer = "OpenGL";
-            if (selectedProfile.Renderer == 1) renderer = "OSPRay";
+            if (selectedProfile.Renderer == (int)GCPProfile.GCPRenderers.OSPRay) renderer = "OSPRay";
 
             string viewFromName = selectedProfile.ViewFrom.ToString();
             if (selectedProfile.ViewFrom > 6) viewFromName = selectedProfile.CameraName;
