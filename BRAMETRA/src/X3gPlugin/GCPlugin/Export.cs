@@ -267,7 +267,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin
 
                 string frompath_article = baseArticleNumber + nameSuffix + ".jpg";
 
-                if (profile.ImageFormat == 1)
+                if (profile.ImageFormat == (int)ImageFormat.PNG)
                 {
                     frompath_article = baseArticleNumber + nameSuffix + ".png";
                 }
@@ -288,7 +288,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin
 
                 string frompath_article = baseArticleNumber + "#" + viewFromName + ".jpg";
 
-                if (profile.ImageFormat == 1)
+                if (profile.ImageFormat == (int)ImageFormat.PNG)
                 {
                     frompath_article = baseArticleNumber + "#" + viewFromName + ".png";
                 }
@@ -448,9 +448,9 @@ namespace BRAMETRA.X3gPlugin.GCPlugin
             }
             using (Stream memoryStream = new MemoryStream())
             {
-                if (profile.ImageFormat == 0)
+                if (profile.ImageFormat == (int)ImageFormat.JPG)
                     bmp.ToStream(memoryStream, ImageFormat.JPG);
-                else if (profile.ImageFormat == 1)
+                else if (profile.ImageFormat == (int)ImageFormat.PNG)
                     bmp.ToStream(memoryStream, ImageFormat.PNG);
                 if (File.Exists(imageName)) File.Delete(imageName);
                 using (FileStream file = new FileStream(imageName, FileMode.Create))

@@ -43,11 +43,11 @@ namespace BRAMETRA.X3gPlugin.GCPlugin
                         }
                         else
                         {
-                            if (mProfile.ImageFormat == 0)
+                            if (mProfile.ImageFormat == (int)ImageFormat.JPG)
                             {
                                 tmpImgName = Path.Combine(Path.GetDirectoryName(mFilename), Path.GetFileNameWithoutExtension(mFilename) + ".jpg");
                             }
-                            else if (mProfile.ImageFormat == 1)
+                            else if (mProfile.ImageFormat == (int)ImageFormat.PNG)
                             {
                                 tmpImgName = Path.Combine(Path.GetDirectoryName(mFilename), Path.GetFileNameWithoutExtension(mFilename) + ".png");
                             }
@@ -68,11 +68,11 @@ namespace BRAMETRA.X3gPlugin.GCPlugin
                                 }
                                 else
                                 {
-                                    if (mProfile.ImageFormat == 0)
+                                    if (mProfile.ImageFormat == (int)ImageFormat.JPG)
                                     {
                                         img.ToStream(outstram, X3g.Plugin.ImageFormat.JPG);
                                     }
-                                    else if (mProfile.ImageFormat == 1)
+                                    else if (mProfile.ImageFormat == (int)ImageFormat.PNG)
                                     {
                                         img.ToStream(outstram, X3g.Plugin.ImageFormat.PNG);
                                     }
@@ -81,11 +81,11 @@ namespace BRAMETRA.X3gPlugin.GCPlugin
 
                             if (mFormat == PixelFormat.RGBA16 || mFormat == PixelFormat.RGBA32)
                             {
-                                if (mProfile.ImageFormat == 0)
+                                if (mProfile.ImageFormat == (int)ImageFormat.JPG)
                                 {
                                     ImgMagick.convertImageFromExrTo(tmpImgName, "jpg");
                                 }
-                                else if (mProfile.ImageFormat == 1)
+                                else if (mProfile.ImageFormat == (int)ImageFormat.PNG)
                                 {
                                     ImgMagick.convertImageFromExrTo(tmpImgName, "png");
                                 }
@@ -159,11 +159,11 @@ namespace BRAMETRA.X3gPlugin.GCPlugin
                         }
                         else
                         {
-                            if (mProfile.ImageFormat == 0)
+                            if (mProfile.ImageFormat == (int)ImageFormat.JPG)
                             {
                                 imgFileName = Path.Combine(Path.GetDirectoryName(mFilename), Path.GetFileNameWithoutExtension(mFilename) + ".jpg");
                             }
-                            else if (mProfile.ImageFormat == 1)
+                            else if (mProfile.ImageFormat == (int)ImageFormat.PNG)
                             {
                                 imgFileName = Path.Combine(Path.GetDirectoryName(mFilename), Path.GetFileNameWithoutExtension(mFilename) + ".png");
                             }
@@ -184,11 +184,11 @@ namespace BRAMETRA.X3gPlugin.GCPlugin
                                 }
                                 else
                                 {
-                                    if (mProfile.ImageFormat == 0)
+                                    if (mProfile.ImageFormat == (int)ImageFormat.JPG)
                                     {
                                         img.ToStream(outstram, X3g.Plugin.ImageFormat.JPG);
                                     }
-                                    else if (mProfile.ImageFormat == 1)
+                                    else if (mProfile.ImageFormat == (int)ImageFormat.PNG)
                                     {
                                         img.ToStream(outstram, X3g.Plugin.ImageFormat.PNG);
                                     }
@@ -197,11 +197,11 @@ namespace BRAMETRA.X3gPlugin.GCPlugin
 
                             if (mFormat == PixelFormat.RGBA16 || mFormat == PixelFormat.RGBA32)
                             {
-                                if (mProfile.ImageFormat == 0)
+                                if (mProfile.ImageFormat == (int)ImageFormat.JPG)
                                 {
                                     ImgMagick.convertImageFromExrTo(imgFileName, "jpg");
                                 }
-                                else if (mProfile.ImageFormat == 1)
+                                else if (mProfile.ImageFormat == (int)ImageFormat.PNG)
                                 {
                                     ImgMagick.convertImageFromExrTo(imgFileName, "png");
                                 }
