@@ -49,29 +49,29 @@ namespace BRAMETRA.X3gPlugin.GCPlugin
                 return null;
 
             var translations = articleInstance.AvailableLanguages;
-            IBasketArticleItem tmp = articleInstance.getArticleInformation(false) as IBasketArticleItem;
+            IBasketArticleItem basketItem = articleInstance.getArticleInformation(false) as IBasketArticleItem;
 
-            if (tmp != null)
+            if (basketItem != null)
             {
                 List<Description> lsDesc = new List<Description>();
 
-                string artNr_base = tmp.GetArticleNumber(BasketArtNumType.Base);
-                string artNr_final = tmp.GetArticleNumber(BasketArtNumType.Final);
-                string artNr_varcode = tmp.GetArticleNumber(BasketArtNumType.VarCode);
-                string manufacturer_id = tmp.ManufacturerId;
-                string series_id = tmp.SeriesId;
+                string artNr_base = basketItem.GetArticleNumber(BasketArtNumType.Base);
+                string artNr_final = basketItem.GetArticleNumber(BasketArtNumType.Final);
+                string artNr_varcode = basketItem.GetArticleNumber(BasketArtNumType.VarCode);
+                string manufacturer_id = basketItem.ManufacturerId;
+                string series_id = basketItem.SeriesId;
 
                 foreach (var t in translations)
                 {
-                    string itemDesc_short = tmp.GetDescription(BasketArtDescrType.Short, t);
-                    string itemDesc_long = tmp.GetDescription(BasketArtDescrType.Long, t);
-                    string itemDesc_features = tmp.GetDescription(BasketArtDescrType.Features, t);
+                    string itemDesc_short = basketItem.GetDescription(BasketArtDescrType.Short, t);
+                    string itemDesc_long = basketItem.GetDescription(BasketArtDescrType.Long, t);
+                    string itemDesc_features = basketItem.GetDescription(BasketArtDescrType.Features, t);
 
                     Description desc = new Description(t, itemDesc_short, itemDesc_long, itemDesc_features);
                     lsDesc.Add(desc);
                 }
 
-                IBasketArticleCalculation calculation = tmp.Calculation;
+                IBasketArticleCalculation calculation = basketItem.Calculation;
                 string itemPrice_sale_value = string.Empty;
                 string itemPrice_sale_currency = string.Empty;
                 if (calculation.SalesPrice.Single != null)
@@ -109,13 +109,13 @@ namespace BRAMETRA.X3gPlugin.GCPlugin
             }
 
             //Export commercial info
-            var r = Export.ExportCommInfo(listEntities[0]); //commercial information
+            var commInfo = Export.ExportCommInfo(listEntities[0]); //commercial information
 
-            if (r == null)
+            if (commInfo == null)
                 GlobalLog.LogError("* Error exporting commercial info for article " + baseArticleNumber);
             else
                 GlobalLog.LogInfo("* Succesfully exported commercial info for article " + baseArticleNumber);
-            return r;
+            return commInfo;
         }
 
         public static void ClearCommercialInformation()
@@ -126,18 +126,18 @@ namespace BRAMETRA.X3gPlugin.GCPlugin
         {
             if (!PluginMain.AppSettings.ExportCommInfo) return;
 
-            CommercialInfo r = Export.ExportCommercialInfo(exportPath, entities, artCode);
-            if (r != null)
+            CommercialInfo commInfo = Export.ExportCommercialInfo(exportPath, entities, artCode);
+            if (commInfo != null)
             {
-                Export.commInfoJson.Add(r);
+                Export.commInfoJson.Add(commInfo);
 
-                string csv = "\"" + r.artNr_base + "\";\"" + r.artNr_final + "\";\"" + r.artNr_varcode + "\";\"" + r.manufacturer_id + "\";\"" + r.series_id + "\";";
-                csv += "\"" + r.GetTextInfo().Count.ToString() + "\";";
-                foreach (Commands.Description tmp in r.GetTextInfo())
+                string csv = "\"" + commInfo.artNr_base + "\";\"" + commInfo.artNr_final + "\";\"" + commInfo.artNr_varcode + "\";\"" + commInfo.manufacturer_id + "\";\"" + commInfo.series_id + "\";";
+                csv += "\"" + commInfo.GetTextInfo().Count.ToString() + "\";";
+                foreach (Commands.Description desc in commInfo.GetTextInfo())
                 {
-                    csv += "\"" + tmp.description_lang + "\";\"" + tmp.description_short + "\";\"" + tmp.description_long + "\";\"" + tmp.description_features + "\";";
+                    csv += "\"" + desc.description_lang + "\";\"" + desc.description_short + "\";\"" + desc.description_long + "\";\"" + desc.description_features + "\";";
                 }
-                csv += "\"" + r.itemPrice_sale_value + "\";\"" + r.itemPrice_sale_currency + "\"";
+                csv += "\"" + commInfo.itemPrice_sale_value + "\";\"" + commInfo.itemPrice_sale_currency + "\"";
                 Export.commInfoCsv.Add(csv);
             }
 
