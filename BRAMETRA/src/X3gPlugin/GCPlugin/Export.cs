@@ -251,13 +251,13 @@ namespace BRAMETRA.X3gPlugin.GCPlugin
 
                 if (exportPath.Length + baseArticleNumber.Length + nameSuffix.Length > 245)
                 {
-                    int len1 = exportPath.Length;
-                    int len2 = nameSuffix.Length;
+                    int pathLength = exportPath.Length;
+                    int suffixLength = nameSuffix.Length;
 
                     Random r = new Random();
                     int randomNumber = r.Next(1000, 9999);
 
-                    baseArticleNumber = baseArticleNumber.Substring(0, Math.Max(0, 230 - len1 - len2)) + "-" + randomNumber.ToString();
+                    baseArticleNumber = baseArticleNumber.Substring(0, Math.Max(0, 230 - pathLength - suffixLength)) + "-" + randomNumber.ToString();
                 }
 
                 if (!string.IsNullOrEmpty(nameSuffix))
@@ -277,13 +277,13 @@ namespace BRAMETRA.X3gPlugin.GCPlugin
             {
                 if (exportPath.Length + viewFromName.Length > 240)
                 {
-                    int len1 = exportPath.Length;
-                    int len2 = viewFromName.Length;
+                    int pathLength = exportPath.Length;
+                    int viewNameLength = viewFromName.Length;
 
                     Random r = new Random();
                     int randomNumber = r.Next(1000, 9999);
 
-                    viewFromName = viewFromName.Substring(0, Math.Max(0, 230 - len1)) + "-" + randomNumber.ToString();
+                    viewFromName = viewFromName.Substring(0, Math.Max(0, 230 - pathLength)) + "-" + randomNumber.ToString();
                 }
 
                 string frompath_article = baseArticleNumber + "#" + viewFromName + ".jpg";
