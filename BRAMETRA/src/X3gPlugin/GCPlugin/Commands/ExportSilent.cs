@@ -392,8 +392,8 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Commands
                 }
                 catch(Exception ex)
                 {
-                    LoggerExtensions.LogError(GlobalLog, "Error reading config file " + configFile);
-                    LoggerExtensions.LogError(GlobalLog, ex.Message);
+                    GlobalLog.LogError("Error reading config file " + configFile);
+                    GlobalLog.LogError(ex.Message);
                 }
                 
             }
@@ -508,7 +508,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Commands
 
             if (article == null)
             {
-                LoggerExtensions.LogWarning(GlobalLog, "Article can not be inserted in plan using ManufacturerId and ProgId. Try with VersionedName and PackageName");
+                GlobalLog.LogWarning("Article can not be inserted in plan using ManufacturerId and ProgId. Try with VersionedName and PackageName");
 
                 artEntity = Planner.Articles.InsertArticleByPackage(crProfile.versionedName, 
                     crProfile.packageName, 
@@ -519,7 +519,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Commands
 
                 if(artEntity == null)
                 {
-                    LoggerExtensions.LogError(GlobalLog, "Article can not be inserted in plan using VersionedName and PackageName. Nothing to export!");
+                    GlobalLog.LogError("Article can not be inserted in plan using VersionedName and PackageName. Nothing to export!");
                 }
 
             }
@@ -561,7 +561,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Commands
             }
             else
             {
-                LoggerExtensions.LogError(GlobalLog, "An error occurred while inserting the article " + crProfile.articleNr + " into the plan.");
+                GlobalLog.LogError("An error occurred while inserting the article " + crProfile.articleNr + " into the plan.");
             }
 
             //remove article only for silent mode
@@ -581,51 +581,51 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Commands
 
         public static void LogProfileDetails(CreatorProfile crProfile)
         {
-            LoggerExtensions.LogInfo(GlobalLog, "Export article " + crProfile.articleNr + " with following settings:");
+            GlobalLog.LogInfo("Export article " + crProfile.articleNr + " with following settings:");
 
-            LoggerExtensions.LogInfo(GlobalLog, " * ArticleNr:" + crProfile.articleNr);
-            LoggerExtensions.LogInfo(GlobalLog, " * ManufacturerId:" + crProfile.manufacturerId);
-            LoggerExtensions.LogInfo(GlobalLog, " * ProgId:" + crProfile.progId);
+            GlobalLog.LogInfo(" * ArticleNr:" + crProfile.articleNr);
+            GlobalLog.LogInfo(" * ManufacturerId:" + crProfile.manufacturerId);
+            GlobalLog.LogInfo(" * ProgId:" + crProfile.progId);
 
             if (!string.IsNullOrEmpty(crProfile.varCode))
             {
-                LoggerExtensions.LogInfo(GlobalLog, " * VarCode:" + crProfile.varCode);
+                GlobalLog.LogInfo(" * VarCode:" + crProfile.varCode);
             }
             if (!string.IsNullOrEmpty(crProfile.exportFolder))
             {
-                LoggerExtensions.LogInfo(GlobalLog, " * ExportFolder:" + crProfile.exportFolder);
+                GlobalLog.LogInfo(" * ExportFolder:" + crProfile.exportFolder);
             }
             if (!string.IsNullOrEmpty(crProfile.PELNEZAProfileName))
             {
-                LoggerExtensions.LogInfo(GlobalLog, " * ProfileName:" + crProfile.PELNEZAProfileName);
+                GlobalLog.LogInfo(" * ProfileName:" + crProfile.PELNEZAProfileName);
             }
             if(crProfile.ViewFrom > -1)
             {
-                LoggerExtensions.LogInfo(GlobalLog, " * ViewFrom:" + crProfile.ViewFrom);
+                GlobalLog.LogInfo(" * ViewFrom:" + crProfile.ViewFrom);
             }
             if(crProfile.RenderStyle > -1)
             {
-                LoggerExtensions.LogInfo(GlobalLog, " * RenderStyle:" + crProfile.RenderStyle);
+                GlobalLog.LogInfo(" * RenderStyle:" + crProfile.RenderStyle);
             }
             if (crProfile.ImageFormat > -1)
             {
-                LoggerExtensions.LogInfo(GlobalLog, " * ImageFormat:" + crProfile.ImageFormat);
+                GlobalLog.LogInfo(" * ImageFormat:" + crProfile.ImageFormat);
             }
             if (crProfile.Width > -1)
             {
-                LoggerExtensions.LogInfo(GlobalLog, " * Width:" + crProfile.Width);
+                GlobalLog.LogInfo(" * Width:" + crProfile.Width);
             }
             if (crProfile.Height > -1)
             {
-                LoggerExtensions.LogInfo(GlobalLog, " * Height:" + crProfile.Height);
+                GlobalLog.LogInfo(" * Height:" + crProfile.Height);
             }
             if (!string.IsNullOrEmpty(crProfile.ShadowPlaneEnabled))
             {
-                LoggerExtensions.LogInfo(GlobalLog, " * ShadowPlaneEnabled:" + crProfile.ShadowPlaneEnabled);
+                GlobalLog.LogInfo(" * ShadowPlaneEnabled:" + crProfile.ShadowPlaneEnabled);
             }
             if (!string.IsNullOrEmpty(crProfile.Orthographic))
             {
-                LoggerExtensions.LogInfo(GlobalLog, " * Orthographic:" + crProfile.Orthographic);
+                GlobalLog.LogInfo(" * Orthographic:" + crProfile.Orthographic);
             }
         }
         
