@@ -22,24 +22,24 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Commands
         {
             List<string> listPars = new List<string>();
 
-            string[] str = pParams.Split(';');
+            string[] parts = pParams.Split(';');
 
-            if (str.Count() == 0 || str.Count() == 1)
+            if (parts.Count() == 0 || parts.Count() == 1)
             {
                 listPars.Add(pParams);
             }
-            else if (str.Count() == 4)
+            else if (parts.Count() == 4)
             {
-                listPars.Add(str[0]);
-                listPars.Add(str[1]);
-                listPars.Add(str[2]);
-                listPars.Add(str[3]);
+                listPars.Add(parts[0]);
+                listPars.Add(parts[1]);
+                listPars.Add(parts[2]);
+                listPars.Add(parts[3]);
             }
-            else if (str.Count() == 3)
+            else if (parts.Count() == 3)
             {
-                listPars.Add(str[0]);
-                listPars.Add(str[1]);
-                listPars.Add(str[2]);
+                listPars.Add(parts[0]);
+                listPars.Add(parts[1]);
+                listPars.Add(parts[2]);
                 listPars.Add(string.Empty);
             }
 
