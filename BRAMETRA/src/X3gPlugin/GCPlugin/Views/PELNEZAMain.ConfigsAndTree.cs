@@ -15,12 +15,12 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
     {
         private string GetConfigState(IList items)
         {
-            var PRJType = PluginMain.AppSettings.ProjectType;
+            var prjType = PluginMain.AppSettings.ProjectType;
             string profile = string.Empty;
             string profile_old = string.Empty;
             int counter = 0;
 
-            if (PRJType == PRJType.MAN)
+            if (prjType == PRJType.MAN)
             {
                 foreach (TreeNode node in items)
                 {
@@ -41,7 +41,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
                     counter++;
                 }
             }
-            else if (PRJType == PRJType.OBX)
+            else if (prjType == PRJType.OBX)
             {
                 foreach (TreeNode node in items)
                 {
@@ -74,9 +74,9 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
             if (selectedConfig != null)
                 config = selectedConfig.Name;
 
-            var PRJType = PluginMain.AppSettings.ProjectType;
+            var prjType = PluginMain.AppSettings.ProjectType;
 
-            if (PRJType == PRJType.MAN)
+            if (prjType == PRJType.MAN)
             {
                 foreach (TreeNode node in items)
                 {
@@ -106,7 +106,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
                     }
                 }
             }
-            else if (PRJType == PRJType.OBX)
+            else if (prjType == PRJType.OBX)
             {
                 PluginMain.AppSettings.SetSaved(false);
                 foreach (TreeNode node in items)
