@@ -16,8 +16,8 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
         private string GetConfigState(IList items)
         {
             var prjType = PluginMain.AppSettings.ProjectType;
-            string profile = string.Empty;
-            string profile_old = string.Empty;
+            string config = string.Empty;
+            string config_old = string.Empty;
             int counter = 0;
 
             if (prjType == PRJType.MAN)
@@ -29,13 +29,13 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
                     if (counter == 0)
                     {
                         //Just the first element
-                        profile = mat.Config.ToString();
-                        profile_old = profile;
+                        config = mat.Config.ToString();
+                        config_old = config;
                     }
-                    else if (profile_old != mat.Config.ToString())
+                    else if (config_old != mat.Config.ToString())
                     {
                         //Mininum one is different
-                        profile = Res.Res.sMsg_ProfileVaries;
+                        config = Res.Res.sMsg_ProfileVaries;
                         break;
                     }
                     counter++;
@@ -50,19 +50,19 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
                     if (counter == 0)
                     {
                         //Just the first element
-                        profile = mat.Config.ToString();
-                        profile_old = profile;
+                        config = mat.Config.ToString();
+                        config_old = config;
                     }
-                    else if (profile_old != mat.Config.ToString())
+                    else if (config_old != mat.Config.ToString())
                     {
                         //Mininum one is different
-                        profile = Res.Res.sMsg_ProfileVaries;
+                        config = Res.Res.sMsg_ProfileVaries;
                         break;
                     }
                     counter++;
                 }
             }
-            return profile;
+            return config;
         }
 
         private void SetConfig(IList items, GCPConfigs selectedConfig)
@@ -125,41 +125,41 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
             }
         }
 
-        private void SetConfigRec(GCPManOBX obj, string profile)
+        private void SetConfigRec(GCPManOBX obj, string config)
         {
-            obj.Config = profile;
+            obj.Config = config;
 
             if (obj.hasChildrens)
             {
                 foreach (var child in obj.Childrens)
                 {
-                    SetConfigRec(child, profile);
+                    SetConfigRec(child, config);
                 }
             }
         }
 
-        private void SetUIConfig(GCPConfigs selectedProfile)
+        private void SetUIConfig(GCPConfigs selectedConfig)
         {
             List<PropsObjInfos> props = null;
-            if (selectedProfile == null)
+            if (selectedConfig == null)
             {
                 comboBox_Config.SelectedIndex = -1;
             }
             else
             {
-                comboBox_Config.Text = selectedProfile.Name;
-                if (selectedProfile.Option == "0")
+                comboBox_Config.Text = selectedConfig.Name;
+                if (selectedConfig.Option == "0")
                 {
                     radioButton_Included.Checked = true;
                 }
-                else if (selectedProfile.Option == "1")
+                else if (selectedConfig.Option == "1")
                 {
                     radioButton_Excluded.Checked = true;
                 }
 
                 props = new List<PropsObjInfos>();
-                string[] properties = selectedProfile.Properties.Split(new[] { "," }, StringSplitOptions.RemoveEmptyEntries);
-                string[] values = selectedProfile.PropValues.Split(new[] { "," }, StringSplitOptions.RemoveEmptyEntries);
+                string[] properties = selectedConfig.Properties.Split(new[] { "," }, StringSplitOptions.RemoveEmptyEntries);
+                string[] values = selectedConfig.PropValues.Split(new[] { "," }, StringSplitOptions.RemoveEmptyEntries);
 
                 for (int i = 0; i < properties.Count(); i++)
                 {
@@ -204,9 +204,9 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
             }
         }
 
-        private void GetConfig(GCPConfigs selectedProfile)
+        private void GetConfig(GCPConfigs selectedConfig)
         {
-            SetUIConfig(selectedProfile);
+            SetUIConfig(selectedConfig);
         }
 
         private void SaveConfig(GCPConfigs selectedConfig)
@@ -214,13 +214,13 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
             if (this.comboBox_Config.SelectedIndex < 0)
                 return;
 
-            var newprofile = selectedConfig;
-            newprofile.Name = selectedConfig.Name;
-            newprofile.Properties = selectedConfig.Properties;
-            newprofile.PropValues = selectedConfig.PropValues;
-            newprofile.Option = selectedConfig.Option;
+            var newConfig = selectedConfig;
+            newConfig.Name = selectedConfig.Name;
+            newConfig.Properties = selectedConfig.Properties;
+            newConfig.PropValues = selectedConfig.PropValues;
+            newConfig.Option = selectedConfig.Option;
 
-            PluginMain.FProfileManager.SaveConfig(newprofile);
+            PluginMain.FProfileManager.SaveConfig(newConfig);
         }
 
         private void SaveConfigProperties()
