@@ -24,15 +24,15 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
             {
                 foreach (TreeNode node in items)
                 {
-                    var mat = (GCPMan)node.Tag;
+                    var catalog = (GCPMan)node.Tag;
 
                     if (counter == 0)
                     {
                         //Just the first element
-                        config = mat.Config.ToString();
+                        config = catalog.Config.ToString();
                         config_old = config;
                     }
-                    else if (config_old != mat.Config.ToString())
+                    else if (config_old != catalog.Config.ToString())
                     {
                         //Mininum one is different
                         config = Res.Res.sMsg_ProfileVaries;
@@ -45,15 +45,15 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
             {
                 foreach (TreeNode node in items)
                 {
-                    var mat = (GCPManOBX)node.Tag;
+                    var catalog = (GCPManOBX)node.Tag;
 
                     if (counter == 0)
                     {
                         //Just the first element
-                        config = mat.Config.ToString();
+                        config = catalog.Config.ToString();
                         config_old = config;
                     }
-                    else if (config_old != mat.Config.ToString())
+                    else if (config_old != catalog.Config.ToString())
                     {
                         //Mininum one is different
                         config = Res.Res.sMsg_ProfileVaries;
@@ -80,22 +80,22 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
             {
                 foreach (TreeNode node in items)
                 {
-                    var mat = (GCPMan)node.Tag;
+                    var catalog = (GCPMan)node.Tag;
 
                     PluginMain.AppSettings.SetSaved(false);
-                    mat.Config = config;
+                    catalog.Config = config;
 
-                    if (mat.isProgram)
+                    if (catalog.isProgram)
                     {
-                        foreach (var _child in mat.Childrens)
+                        foreach (var _child in catalog.Childrens)
                         {
                             _child.Config = config;
                         }
                     }
 
-                    if (mat.isManufacturer)
+                    if (catalog.isManufacturer)
                     {
-                        foreach (var child in mat.Childrens)
+                        foreach (var child in catalog.Childrens)
                         {
                             child.Config = config;
                             foreach (var child_sub in child.Childrens)
@@ -111,12 +111,12 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
                 PluginMain.AppSettings.SetSaved(false);
                 foreach (TreeNode node in items)
                 {
-                    var mat = (GCPManOBX)node.Tag;
-                    mat.Config = config;
+                    var catalog = (GCPManOBX)node.Tag;
+                    catalog.Config = config;
 
-                    if (mat.hasChildrens)
+                    if (catalog.hasChildrens)
                     {
-                        foreach (var child in mat.Childrens)
+                        foreach (var child in catalog.Childrens)
                         {
                             SetConfigRec(child, config);
                         }
