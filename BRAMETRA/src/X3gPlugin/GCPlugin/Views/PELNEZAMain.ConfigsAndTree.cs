@@ -829,14 +829,14 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
             {
                 //Check if the list of predefined profiles is complete
                 //Otherwise load the missing from client logic
-                bool manualopen = !PluginMain.AppSettings.IsProjectOpened();
+                bool isGlobalProfile = !PluginMain.AppSettings.IsProjectOpened();
                 List<string> profiles = new List<string>();
 
                 foreach (GCPManOBX item in PluginMain.listAllCatalogsInTreeOBX)
                 {
                     profiles.Add(item.Profile);
                 }
-                var missingProfiles = PluginMain.FProfileManager.GetMissingProfiles(profiles, manualopen);
+                var missingProfiles = PluginMain.FProfileManager.GetMissingProfiles(profiles, isGlobalProfile);
 
                 List<GCPProfile> defprofiles = new List<GCPProfile>();
                 if (missingProfiles.Count > 0)

@@ -130,10 +130,10 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
                 ContextMenuStrip ctxMenuStrip = new ContextMenuStrip();
                 noPreview = true;
 
-                bool editMode = !(PluginMain.AppSettings.IsProjectOpened());
+                bool isGlobalProfile = !(PluginMain.AppSettings.IsProjectOpened());
 
                 String profileState = GetProfileState(selNodes);
-                GCPProfile thisProfile = PluginMain.FProfileManager.LoadProfile(profileState, editMode);
+                GCPProfile thisProfile = PluginMain.FProfileManager.LoadProfile(profileState, isGlobalProfile);
                 if (thisProfile != null)
                 {
                     GetProfile(thisProfile);
@@ -145,10 +145,10 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
                         Res.Res.sMsg_Profile_MissingProfiles, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 
                     String df = PluginMain.FProfileManager.predefinedProfiles[0];
-                    thisProfile = PluginMain.FProfileManager.LoadProfile(df, editMode);
+                    thisProfile = PluginMain.FProfileManager.LoadProfile(df, isGlobalProfile);
                     GetProfile(thisProfile);
                     SetProfile(pelnezaTVOBX.SelectedNodes, thisProfile);
-                    if (!editMode)
+                    if (!isGlobalProfile)
                     {
                         PluginMain.AppSettings.SetSaved(false);
                         UpdateUI();
@@ -216,9 +216,9 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
                 Utils.ClearImage(pictureBox_Preview, lbl_Resolution);
 
                 noPreview = true;
-                bool editMode = !(PluginMain.AppSettings.IsProjectOpened());
+                bool isGlobalProfile = !(PluginMain.AppSettings.IsProjectOpened());
                 string profileState = GetProfileState(selNodes);
-                GCPProfile thisProfile = PluginMain.FProfileManager.LoadProfile(profileState, editMode);
+                GCPProfile thisProfile = PluginMain.FProfileManager.LoadProfile(profileState, isGlobalProfile);
                 if (thisProfile != null)
                 {
                     GetProfile(thisProfile);
@@ -237,8 +237,8 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
 
         private void PelnezaTVOBX_DoubleClick(object sender, EventArgs e)
         {
-            bool editMode = !(PluginMain.AppSettings.IsProjectOpened());
-            selectedProfile = PluginMain.FProfileManager.LoadProfile(comboBox_Profile.Text, editMode);
+            bool isGlobalProfile = !(PluginMain.AppSettings.IsProjectOpened());
+            selectedProfile = PluginMain.FProfileManager.LoadProfile(comboBox_Profile.Text, isGlobalProfile);
             GetProfile(selectedProfile);
             selectedConfig = PluginMain.FProfileManager.LoadConfig(comboBox_Config.Text);
             GetConfig(selectedConfig);
@@ -318,9 +318,9 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
 
         private void InitializeProfiles()
         {
-            bool editMode = !(PluginMain.AppSettings.IsProjectOpened());
+            bool isGlobalProfile = !(PluginMain.AppSettings.IsProjectOpened());
 
-            PluginMain.FProfileManager.GetProfiles(editMode);
+            PluginMain.FProfileManager.GetProfiles(isGlobalProfile);
             comboBox_Profile.Items.Clear();
 
             foreach (String profile in PluginMain.FProfileManager.Profiles)
@@ -335,7 +335,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
             if (comboBox_Profile.Items.Count > 0)
             {
                 comboBox_Profile.SelectedIndex = 0;
-                selectedProfile = PluginMain.FProfileManager.LoadProfile(comboBox_Profile.Text, editMode);
+                selectedProfile = PluginMain.FProfileManager.LoadProfile(comboBox_Profile.Text, isGlobalProfile);
                 GetProfile(selectedProfile);
             }
         }

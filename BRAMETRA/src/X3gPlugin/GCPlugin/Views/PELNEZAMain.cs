@@ -264,9 +264,9 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
         noPreview = true;
         if (nodes.Count == 1)
         {
-          bool readOnly = !PluginMain.AppSettings.IsProjectOpened();
+          bool isGlobalProfile = !PluginMain.AppSettings.IsProjectOpened();
           string profileState = GetProfileState(nodes);
-          GCPProfile profileResult = PluginMain.FProfileManager.LoadProfile(profileState, readOnly);
+          GCPProfile profileResult = PluginMain.FProfileManager.LoadProfile(profileState, isGlobalProfile);
           if (profileResult != null)
           {
             GetProfile(profileResult);
@@ -333,9 +333,9 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
         Utils.ClearImage(pictureBox_Preview, lbl_Resolution);
 
         noPreview = true;
-        bool readOnly = !PluginMain.AppSettings.IsProjectOpened();
+        bool isGlobalProfile = !PluginMain.AppSettings.IsProjectOpened();
         string profileState = GetProfileState(nodes);
-        GCPProfile profileResult = PluginMain.FProfileManager.LoadProfile(profileState, readOnly);
+        GCPProfile profileResult = PluginMain.FProfileManager.LoadProfile(profileState, isGlobalProfile);
         if (profileResult != null)
         {
           GetProfile(profileResult);
@@ -355,9 +355,9 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
     {
       pelnezaTVMAN.Enabled = false;
 
-      bool readOnly = !PluginMain.AppSettings.IsProjectOpened();
+      bool isGlobalProfile = !PluginMain.AppSettings.IsProjectOpened();
 
-      selectedProfile = PluginMain.FProfileManager.LoadProfile(comboBox_Profile.Text, readOnly);
+      selectedProfile = PluginMain.FProfileManager.LoadProfile(comboBox_Profile.Text, isGlobalProfile);
       GetProfile(selectedProfile);
 
       pelnezaTVMAN.Enabled = true;
