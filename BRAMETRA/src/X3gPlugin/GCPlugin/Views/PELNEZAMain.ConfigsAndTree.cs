@@ -586,15 +586,15 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
             }
             PluginMain.listAllCatalogsInTree.AddRange(pgmcatalogs);
 
-            List<string> works = new List<string>();
+            List<string> manufacturers = new List<string>();
             List<GCPMan> mancatalogs = new List<GCPMan>();
             foreach (var catalog in PluginMain.manCatalogs)
             {
                 //add manufacturers
-                if (catalog.isManufacturer && !works.Contains(catalog.manufacturer))
+                if (catalog.isManufacturer && !manufacturers.Contains(catalog.manufacturer))
                 {
                     mancatalogs.Add(catalog);
-                    works.Add(catalog.manufacturer);
+                    manufacturers.Add(catalog.manufacturer);
                 }
             }
             PluginMain.listAllCatalogsInTree.AddRange(mancatalogs);

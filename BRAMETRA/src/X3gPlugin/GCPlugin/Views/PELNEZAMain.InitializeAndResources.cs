@@ -144,8 +144,8 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
                     MessageBox.Show(string.Format(Res.Res.sMsg_Profile_MissingProfileInfoRender, profileState),
                         Res.Res.sMsg_Profile_MissingProfiles, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 
-                    String df = PluginMain.FProfileManager.predefinedProfiles[0];
-                    thisProfile = PluginMain.FProfileManager.LoadProfile(df, isGlobalProfile);
+                    String defaultProfile = PluginMain.FProfileManager.predefinedProfiles[0];
+                    thisProfile = PluginMain.FProfileManager.LoadProfile(defaultProfile, isGlobalProfile);
                     GetProfile(thisProfile);
                     SetProfile(pelnezaTVOBX.SelectedNodes, thisProfile);
                     if (!isGlobalProfile)
