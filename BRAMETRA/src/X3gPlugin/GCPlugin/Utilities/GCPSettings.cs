@@ -553,12 +553,12 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
       string tempFolder = Path.Combine(Path.GetTempPath(), "gcp_art_temp");
 
       string sourcePackage = item.packageName;
-      string packageName = item.articleFileName;
+      string articleFileName = item.articleFileName;
 
-      string sourceArticle = Path.Combine(sourcePackage, packageName);
-      string tmpPackageName = Path.Combine(tempFolder, packageName);
+      string sourceArticle = Path.Combine(sourcePackage, articleFileName);
+      string tmpArticleFile = Path.Combine(tempFolder, articleFileName);
 
-      string filePath = tmpPackageName;
+      string filePath = tmpArticleFile;
 
       if (File.Exists(sourceArticle))
       {
@@ -568,12 +568,12 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
             Directory.Delete(tempFolder, true);
           Directory.CreateDirectory(tempFolder);
 
-          FileInfo fi = new FileInfo(tmpPackageName);
+          FileInfo fi = new FileInfo(tmpArticleFile);
           fi.Directory.Create();
-          File.Copy(sourceArticle, tmpPackageName, true);
+          File.Copy(sourceArticle, tmpArticleFile, true);
           if (fi.Extension.ToLowerInvariant() == ".pec")
           {
-            using (ZipArchive archive = ZipFile.OpenRead(tmpPackageName))
+            using (ZipArchive archive = ZipFile.OpenRead(tmpArticleFile))
             {
               foreach (ZipArchiveEntry entry in archive.Entries)
               {
@@ -591,9 +591,9 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
           }
           else if (fi.Extension.ToLowerInvariant() == ".dwg")
           {
-            if (File.Exists(tmpPackageName))
+            if (File.Exists(tmpArticleFile))
             {
-              dbs = Document.InsertPlanning(tmpPackageName, false);
+              dbs = Document.InsertPlanning(tmpArticleFile, false);
             }
           }
           Directory.Delete(tempFolder, true);
