@@ -772,20 +772,20 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
       }
 
       PluginMain.AppSettings.ProjectFile = Path.Combine(PluginMain.AppSettings.GetDefaultProjectPath(), Res.Res.sMsg_Project_NewProject + "." + PluginMain.projectExtension);
-      string tempFolder = Path.Combine(PluginMain.AppSettings.getTempDir(), PluginMain.projectFile);
+      string tempProjectFile = Path.Combine(PluginMain.AppSettings.getTempDir(), PluginMain.projectFile);
 
       try
       {
         if (PluginMain.AppSettings.ProjectType == PRJType.OBX)
         {
           string obxInitFile = Path.GetFileName(obxFileName);
-          string obxTempFile = Path.Combine(Path.GetDirectoryName(tempFolder), obxInitFile);
+          string obxTempFile = Path.Combine(Path.GetDirectoryName(tempProjectFile), obxInitFile);
           File.Copy(obxFileName, obxTempFile);
           PluginMain.AppSettings.obxFile = obxInitFile;
         }
       }
       catch { return false; }
-      if (!PluginMain.AppSettings.SaveToFile(tempFolder)) return false;
+      if (!PluginMain.AppSettings.SaveToFile(tempProjectFile)) return false;
       PluginMain.AppSettings.SetSaved(false);
 
       return true;
