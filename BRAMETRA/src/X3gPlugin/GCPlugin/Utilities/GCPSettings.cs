@@ -910,7 +910,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
 
     public void LoadGlobalSettings()
     {
-      bool _bool = false;
+      bool boolValue = false;
       string sData = string.Empty;
 
       PluginMain.AppSettings.MainFormPosition = "600;200;870;570";
@@ -923,40 +923,40 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
       if (!string.IsNullOrEmpty(sData))
         PluginMain.AppSettings.SettingsFormPosition = sData;
 
-      if (bool.TryParse(GetAppSetting("Catalog", "ArticleInCatalogTree"), out _bool))
-        PluginMain.AppSettings.ArticleInCatalogTree = _bool;
+      if (bool.TryParse(GetAppSetting("Catalog", "ArticleInCatalogTree"), out boolValue))
+        PluginMain.AppSettings.ArticleInCatalogTree = boolValue;
 
-      if (bool.TryParse(GetAppSetting("Catalog", "ReloadCatalog"), out _bool))
-        PluginMain.AppSettings.ReloadCatalog = _bool;
+      if (bool.TryParse(GetAppSetting("Catalog", "ReloadCatalog"), out boolValue))
+        PluginMain.AppSettings.ReloadCatalog = boolValue;
 
       PluginMain.AppSettings.ExportPath = GetDefaultExportPath();
       sData = GetAppSetting("Export", "ExportPath");
       if (!string.IsNullOrEmpty(sData))
         PluginMain.AppSettings.ExportPath = sData;
 
-      if (bool.TryParse(GetAppSetting("Export", "ShowSaveInfo"), out _bool))
-        PluginMain.AppSettings.ShowSaveInfo = _bool;
+      if (bool.TryParse(GetAppSetting("Export", "ShowSaveInfo"), out boolValue))
+        PluginMain.AppSettings.ShowSaveInfo = boolValue;
 
-      if (bool.TryParse(GetAppSetting("Export", "RemoveVarCode"), out _bool))
-        PluginMain.AppSettings.RemoveVarCode = _bool;
+      if (bool.TryParse(GetAppSetting("Export", "RemoveVarCode"), out boolValue))
+        PluginMain.AppSettings.RemoveVarCode = boolValue;
 
-      if (bool.TryParse(GetAppSetting("Export", "RemoveProfileName"), out _bool))
-        PluginMain.AppSettings.RemoveProfileName = _bool;
+      if (bool.TryParse(GetAppSetting("Export", "RemoveProfileName"), out boolValue))
+        PluginMain.AppSettings.RemoveProfileName = boolValue;
 
-      if (bool.TryParse(GetAppSetting("Export", "RemoveCameraName"), out _bool))
-        PluginMain.AppSettings.RemoveCameraName = _bool;
+      if (bool.TryParse(GetAppSetting("Export", "RemoveCameraName"), out boolValue))
+        PluginMain.AppSettings.RemoveCameraName = boolValue;
 
-      if (bool.TryParse(GetAppSetting("Export", "ExportAllCameras"), out _bool))
-        PluginMain.AppSettings.ExportAllCameras = _bool;
+      if (bool.TryParse(GetAppSetting("Export", "ExportAllCameras"), out boolValue))
+        PluginMain.AppSettings.ExportAllCameras = boolValue;
 
-      if (bool.TryParse(GetAppSetting("Export", "ExportCommInfo"), out _bool))
-        PluginMain.AppSettings.ExportCommInfo = _bool;
+      if (bool.TryParse(GetAppSetting("Export", "ExportCommInfo"), out boolValue))
+        PluginMain.AppSettings.ExportCommInfo = boolValue;
 
-      if (bool.TryParse(GetAppSetting("Export", "InsertArticleByPackage"), out _bool))
-        PluginMain.AppSettings.InsertArticleByPackage = _bool;
+      if (bool.TryParse(GetAppSetting("Export", "InsertArticleByPackage"), out boolValue))
+        PluginMain.AppSettings.InsertArticleByPackage = boolValue;
 
-      if (bool.TryParse(GetAppSetting("Export", "InsertArticle2D"), out _bool))
-        PluginMain.AppSettings.InsertArticle2D = _bool;
+      if (bool.TryParse(GetAppSetting("Export", "InsertArticle2D"), out boolValue))
+        PluginMain.AppSettings.InsertArticle2D = boolValue;
  
       sData = GetAppSetting("Export", "InsertPosition");
       if (!string.IsNullOrEmpty(sData))
@@ -966,11 +966,11 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
       if (!string.IsNullOrEmpty(sData))
         PluginMain.AppSettings.HideLayers = sData;
 
-      if (bool.TryParse(GetAppSetting("Image", "ImproveImageQuality"), out _bool))
-        PluginMain.AppSettings.ImproveImageQuality = _bool;
+      if (bool.TryParse(GetAppSetting("Image", "ImproveImageQuality"), out boolValue))
+        PluginMain.AppSettings.ImproveImageQuality = boolValue;
 
-      if (bool.TryParse(GetAppSetting("Image", "ReduceImageSize"), out _bool))
-        PluginMain.AppSettings.ReduceImageSize = _bool;
+      if (bool.TryParse(GetAppSetting("Image", "ReduceImageSize"), out boolValue))
+        PluginMain.AppSettings.ReduceImageSize = boolValue;
 
       sData = GetAppSetting("Common", "LastUsedPath");
       if (!string.IsNullOrEmpty(sData))
