@@ -544,7 +544,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
 
                             if (manufacturers[i].series[j].distribution_regions[k].versions[m].catalogType == "catalog")
                             {
-                                depends.AddRange(GetAllDepens(path).Where(d => !depends.Contains(d)));
+                                depends.AddRange(GetAllDepends(path).Where(d => !depends.Contains(d)));
                             }
                         }
                     }
@@ -555,17 +555,17 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
             {
                 List<string> dependsNew = new List<string>();
 
-                foreach (var di in depends)
+                foreach (var depend in depends)
                 {
                     string manNEW = "";
                     string progNEW = "";
 
-                    string[] ss = di.Split(new string[] { "::" }, StringSplitOptions.None);
+                    string[] parts = depend.Split(new string[] { "::" }, StringSplitOptions.None);
 
-                    if (ss.Count() == 3)
+                    if (parts.Count() == 3)
                     {
-                        manNEW = ss[1];
-                        progNEW = ss[2];
+                        manNEW = parts[1];
+                        progNEW = parts[2];
                     }
 
                     for (int i = 0; i < manufacturers.Count; i++)
@@ -778,7 +778,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
         }
 
 
-        private List<string> GetAllDepens(string cat_path)
+        private List<string> GetAllDepends(string cat_path)
         {
             List<string> ret = new List<string>();
 
