@@ -29,8 +29,6 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
             DlmFile = string.Empty;
             Module = string.Empty;
             HostId = string.Empty;
-
-            new List<string>();
         }
     }
 

@@ -767,7 +767,6 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
 
             int secFind = result.IndexOf("\"", 0, 1);
             int thirdFind = result.IndexOf("\"", 1, result.Length - 1);
-            int strlen = result.Length;
 
             if (secFind == 0 && thirdFind == (result.Length - 1))
             {
