@@ -694,7 +694,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
             PluginMain.AppSettings.ProjectType = PRJType.OBX;
         }
         if (dic.ContainsKey("ObxFile"))
-          PluginMain.AppSettings.obxFile = dic["ObxFile"]; ;
+          PluginMain.AppSettings.obxFile = dic["ObxFile"];
         if (dic.ContainsKey("Manufacturer"))
           PluginMain.AppSettings.manufacturer = dic["Manufacturer"];
         if (dic.ContainsKey("ExportPath"))

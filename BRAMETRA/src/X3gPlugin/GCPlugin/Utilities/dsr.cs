@@ -653,7 +653,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
                             ic.manufacturer_id = manID;
                             ic.program = manufacturers[i].series[j].program;
                             ic.program_id = progID;
-                            ic.cat_type = manufacturers[i].series[j].distribution_regions[k].versions[m].catalogType; ;
+                            ic.cat_type = manufacturers[i].series[j].distribution_regions[k].versions[m].catalogType;
                             ic.distribution_region = manufacturers[i].series[j].distribution_regions[k].distribution_region;
                             ic.version = manufacturers[i].series[j].distribution_regions[k].versions[m].version;
                             ic.release_date = DateTime.Now.ToString("yyyy-MM-dd");
