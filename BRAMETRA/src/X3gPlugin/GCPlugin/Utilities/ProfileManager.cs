@@ -556,28 +556,28 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
             {
                 return null;
             }
-            string profilesDir = GetProjectConfigsDir();
+            string configsDir = GetProjectConfigsDir();
 
-            GCPConfigs gcpProfile = new GCPConfigs();
-            gcpProfile.Name = existingProfile.Name;
-            gcpProfile.Properties = existingProfile.Properties;
-            gcpProfile.PropValues = existingProfile.PropValues;           
-            gcpProfile.Option = existingProfile.Option;
+            GCPConfigs gcpConfig = new GCPConfigs();
+            gcpConfig.Name = existingProfile.Name;
+            gcpConfig.Properties = existingProfile.Properties;
+            gcpConfig.PropValues = existingProfile.PropValues;           
+            gcpConfig.Option = existingProfile.Option;
             
             // If name already exist in directory, add \"(n)\" at the end where n is the number of duplicates of name.
             int i = 0;
-            string profileOriginalTestName = gcpProfile.Name.Trim();
-            string profileFinalName = profileOriginalTestName;
-            string profileName = Path.Combine(profilesDir, profileFinalName + configExt);
+            string configOriginalTestName = gcpConfig.Name.Trim();
+            string configFinalName = configOriginalTestName;
+            string configPath = Path.Combine(configsDir, configFinalName + configExt);
             do
             {
-                if (File.Exists(profileName)) // If configuration exist then create a new name
+                if (File.Exists(configPath)) // If configuration exist then create a new name
                 {
                     i++;
-                    profileFinalName = profileOriginalTestName + suffix + i.ToString() + ")";
-                    profileName = Path.Combine(profilesDir, profileFinalName + configExt);
+                    configFinalName = configOriginalTestName + suffix + i.ToString() + ")";
+                    configPath = Path.Combine(configsDir, configFinalName + configExt);
                 }
-            } while (System.IO.File.Exists(profileName));
+            } while (System.IO.File.Exists(configPath));
 
             List<string> command_line_list = new List<string>();
             command_line_list.Add("[Traversal]");
@@ -587,12 +587,12 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
            
             try
             {
-                gcpProfile.Name = profileFinalName; // Saving the Profile with a new Unique Name if existing one is duplicate
-                System.IO.File.WriteAllLines(profileName, command_line_list);
+                gcpConfig.Name = configFinalName; // Saving the Profile with a new Unique Name if existing one is duplicate
+                System.IO.File.WriteAllLines(configPath, command_line_list);
             }
             catch
             { }
-            return gcpProfile;
+            return gcpConfig;
         }
 
         public bool SaveProfile(GCPProfile profile, bool globalProfile)
@@ -677,9 +677,9 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
         {
             bool result = true;
 
-            string profilesDir = GetProjectConfigsDir();
+            string configsDir = GetProjectConfigsDir();
    
-            string profileName = Path.Combine(profilesDir, profile.Name + configExt);
+            string configPath = Path.Combine(configsDir, profile.Name + configExt);
 
             List<string> command_line_list = new List<string>();
             command_line_list.Add("[Traversal]");
@@ -689,7 +689,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
             
             try
             {
-                File.WriteAllLines(profileName, command_line_list);
+                File.WriteAllLines(configPath, command_line_list);
             }
             catch (Exception)
             {
@@ -738,15 +738,15 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
 
          public bool DeleteConfig(string profile)
         {
-            string profilesDir = GetProjectConfigsDir();
+            string configsDir = GetProjectConfigsDir();
     
-            string profileName = Path.Combine(profilesDir, profile + configExt);
+            string configPath = Path.Combine(configsDir, profile + configExt);
   
             try
             {
-                if (File.Exists(profileName))
+                if (File.Exists(configPath))
                 {
-                    File.Delete(profileName);
+                    File.Delete(configPath);
                 }
             }
             catch
@@ -818,7 +818,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
         {
             newProfile = String.Empty;
            
-            string profilesDir = GetProjectConfigsDir();
+            string configsDir = GetProjectConfigsDir();
            RenameProfile renameDlg = new RenameProfile();
             renameDlg.textBox_Profile.Text = profile;
             renameDlg.ShowDialog();
@@ -830,19 +830,19 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
             {
                 return false;
             }
-            string newProfileName = renameDlg.textBox_Profile.Text;
-            string newProfilePath = Path.Combine(profilesDir, newProfileName + PluginMain.FProfileManager.configExt);
-            if (File.Exists(newProfilePath))
+            string newConfigName = renameDlg.textBox_Profile.Text;
+            string newConfigPath = Path.Combine(configsDir, newConfigName + PluginMain.FProfileManager.configExt);
+            if (File.Exists(newConfigPath))
             {
                 System.Windows.Forms.MessageBox.Show(
-                    String.Format(BRAMETRA.X3gPlugin.GCPlugin.Res.Res.sMsg_Profile_ProfileAlreadyExist, newProfileName));
+                    String.Format(BRAMETRA.X3gPlugin.GCPlugin.Res.Res.sMsg_Profile_ProfileAlreadyExist, newConfigName));
                     return false;
             }
-            string oldProfilePath = Path.Combine(profilesDir, profile + PluginMain.FProfileManager.configExt);
+            string oldConfigPath = Path.Combine(configsDir, profile + PluginMain.FProfileManager.configExt);
             try
             {
-                File.Move(oldProfilePath, newProfilePath);
-                newProfile = newProfileName;
+                File.Move(oldConfigPath, newConfigPath);
+                newProfile = newConfigName;
             }
             catch
             {
