@@ -713,8 +713,8 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
     {
       bSelectedProject = false;
       SelectPrjType dialogForm = new SelectPrjType();
-      DialogResult dlg = dialogForm.ShowDialog();
-      if (dlg != DialogResult.Cancel)
+      DialogResult result = dialogForm.ShowDialog();
+      if (result != DialogResult.Cancel)
       {
         bSelectedProject = true;
       }
