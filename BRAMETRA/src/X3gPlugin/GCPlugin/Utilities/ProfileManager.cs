@@ -175,14 +175,14 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
 
         public List<GCPProfile> GetPredefinedProfiles()
         {
-            List<GCPProfile> predefinedindeexistingProfiles = new List<GCPProfile>();
+            List<GCPProfile> predefinedProfileList = new List<GCPProfile>();
             GCPProfile profile = null;
             foreach (string profileString in predefinedProfiles)
             {
                 profile = new GCPProfile(profileString);
-                predefinedindeexistingProfiles.Add(profile);
+                predefinedProfileList.Add(profile);
             }
-            return predefinedindeexistingProfiles;
+            return predefinedProfileList;
         }
 
         public bool isPredefinedProfile(string profileName, bool globalProfile)
@@ -200,16 +200,16 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
             bool wrongProfile = false;
 
             System.Collections.Generic.IList<X3G.IRenderStyle> renderStyles = Utils.GetRenderStyles();
-            int z = 0;
+            int styleIndex = 0;
             if (profile.RenderStyle >= renderStyles.Count)
             {
                 foreach (X3G.IRenderStyle renderStyle in renderStyles)
                 {
                     if (renderStyle.BaseMode == X3G.RenderStyleBaseMode.Realistic)
                     {
-                        profile.RenderStyle = z;
+                        profile.RenderStyle = styleIndex;
                     }
-                    z++;
+                    styleIndex++;
                 }
                 if (profile.RenderStyle >= renderStyles.Count)
                 {
