@@ -471,16 +471,16 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
             int i = 0;
             string profileOriginalTestName = gcpProfile.Name.Trim();
             string profileFinalName = profileOriginalTestName;
-            string profileName = Path.Combine(profilesDir, profileFinalName + profileExt);
+            string profilePath = Path.Combine(profilesDir, profileFinalName + profileExt);
             do
             {
-                if (File.Exists(profileName)) // If configuration exist then create a new name
+                if (File.Exists(profilePath)) // If configuration exist then create a new name
                 {
                     i++;
                     profileFinalName = profileOriginalTestName + suffix + i.ToString() + ")";
-                    profileName = Path.Combine(profilesDir, profileFinalName + profileExt);
+                    profilePath = Path.Combine(profilesDir, profileFinalName + profileExt);
                 }
-            } while (System.IO.File.Exists(profileName));
+            } while (System.IO.File.Exists(profilePath));
 
             List<string> command_line_list = new List<string>();
             command_line_list.Add("[Image]");
@@ -531,7 +531,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
                 gcpProfile.Name = profileFinalName; // Saving the Profile with a new Unique Name if existing one is duplicate
 
                 gcpProfile.Saved = true;
-                System.IO.File.WriteAllLines(profileName, command_line_list);
+                System.IO.File.WriteAllLines(profilePath, command_line_list);
                 if (gcpProfile.Renderer == (int)GCPProfile.GCPRenderers.OSPRay)
                 {
                     string templateOld = Path.Combine(profilesDir, oldProfileName + profileOSPRayExt);
@@ -614,7 +614,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
             {
                 profilesDir = GetProjectProfilesDir();
             }
-            string profileName = Path.Combine(profilesDir, profile.Name + profileExt);
+            string profilePath = Path.Combine(profilesDir, profile.Name + profileExt);
           
             List<string> command_line_list = new List<string>();
             command_line_list.Add("[Image]");
@@ -662,7 +662,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
             }
             try
             {
-                System.IO.File.WriteAllLines(profileName, command_line_list);
+                System.IO.File.WriteAllLines(profilePath, command_line_list);
                 profile.Saved = true;
             }
             catch (Exception)
@@ -715,17 +715,17 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
             {
                 profilesDir = GetProjectProfilesDir();
             }
-            string profileName = Path.Combine(profilesDir, profile + profileExt);
-            string templateName = Path.Combine(profilesDir, profile + profileOSPRayExt);
+            string profilePath = Path.Combine(profilesDir, profile + profileExt);
+            string templatePath = Path.Combine(profilesDir, profile + profileOSPRayExt);
             try
             {
-                if (File.Exists(profileName))
+                if (File.Exists(profilePath))
                 {
-                    File.Delete(profileName);
+                    File.Delete(profilePath);
                 }
-                if (File.Exists(templateName))
+                if (File.Exists(templatePath))
                 {
-                    File.Delete(templateName);
+                    File.Delete(templatePath);
                 }
             }
             catch
