@@ -482,29 +482,29 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
                 }
             } while (System.IO.File.Exists(profilePath));
 
-            List<string> command_line_list = new List<string>();
-            command_line_list.Add("[Image]");
-            command_line_list.Add("Renderer=" + existingProfile.Renderer.ToString());
-            command_line_list.Add("ViewFrom=" + existingProfile.ViewFrom.ToString());
-            command_line_list.Add("CameraName=" + existingProfile.CameraName);
-            command_line_list.Add("RenderStyle=" + existingProfile.RenderStyle.ToString());
-            command_line_list.Add("ImageFormat=" + existingProfile.ImageFormat.ToString());
-            command_line_list.Add("Transparent=" + existingProfile.Transparent.ToString());
-            command_line_list.Add("FixedResolution=" + existingProfile.FixedResolution.ToString());
-            command_line_list.Add("MaxRes=" + existingProfile.MaxRes.ToString());
-            command_line_list.Add("Width=" + existingProfile.Width.ToString());
-            command_line_list.Add("Height=" + existingProfile.Height.ToString());
-            command_line_list.Add("ZoomToExtents=" + existingProfile.ZoomToExtents.ToString());
-            command_line_list.Add("ZoomFactor=" + existingProfile.ZoomFactor.ToString());
-            command_line_list.Add("ShadowPlaneEnabled=" + existingProfile.ShadowPlaneEnabled.ToString());
-            command_line_list.Add("Orthographic=" + existingProfile.Orthographic.ToString());
-            command_line_list.Add("TrueToScale=" + existingProfile.TrueToScale.ToString());
-            command_line_list.Add("GravitySpace=" + existingProfile.GravitySpace.ToString());
-            command_line_list.Add("EyeCamera=" + existingProfile.EyeCamera.x.ToString() + ";" + existingProfile.EyeCamera.y.ToString() + ";" + existingProfile.EyeCamera.z.ToString());
-            command_line_list.Add("CenterCamera=" + existingProfile.CenterCamera.x.ToString() + ";" + existingProfile.CenterCamera.y.ToString() + ";" + existingProfile.CenterCamera.z.ToString());
-            command_line_list.Add("UpCamera=" + existingProfile.UpCamera.x.ToString() + ";" + existingProfile.UpCamera.y.ToString() + ";" + existingProfile.UpCamera.z.ToString());
-            command_line_list.Add("YMagCamera=" + existingProfile.YMagCamera.ToString());
-            command_line_list.Add("FovCamera=" + existingProfile.FovCamera.ToString());
+            List<string> iniLines = new List<string>();
+            iniLines.Add("[Image]");
+            iniLines.Add("Renderer=" + existingProfile.Renderer.ToString());
+            iniLines.Add("ViewFrom=" + existingProfile.ViewFrom.ToString());
+            iniLines.Add("CameraName=" + existingProfile.CameraName);
+            iniLines.Add("RenderStyle=" + existingProfile.RenderStyle.ToString());
+            iniLines.Add("ImageFormat=" + existingProfile.ImageFormat.ToString());
+            iniLines.Add("Transparent=" + existingProfile.Transparent.ToString());
+            iniLines.Add("FixedResolution=" + existingProfile.FixedResolution.ToString());
+            iniLines.Add("MaxRes=" + existingProfile.MaxRes.ToString());
+            iniLines.Add("Width=" + existingProfile.Width.ToString());
+            iniLines.Add("Height=" + existingProfile.Height.ToString());
+            iniLines.Add("ZoomToExtents=" + existingProfile.ZoomToExtents.ToString());
+            iniLines.Add("ZoomFactor=" + existingProfile.ZoomFactor.ToString());
+            iniLines.Add("ShadowPlaneEnabled=" + existingProfile.ShadowPlaneEnabled.ToString());
+            iniLines.Add("Orthographic=" + existingProfile.Orthographic.ToString());
+            iniLines.Add("TrueToScale=" + existingProfile.TrueToScale.ToString());
+            iniLines.Add("GravitySpace=" + existingProfile.GravitySpace.ToString());
+            iniLines.Add("EyeCamera=" + existingProfile.EyeCamera.x.ToString() + ";" + existingProfile.EyeCamera.y.ToString() + ";" + existingProfile.EyeCamera.z.ToString());
+            iniLines.Add("CenterCamera=" + existingProfile.CenterCamera.x.ToString() + ";" + existingProfile.CenterCamera.y.ToString() + ";" + existingProfile.CenterCamera.z.ToString());
+            iniLines.Add("UpCamera=" + existingProfile.UpCamera.x.ToString() + ";" + existingProfile.UpCamera.y.ToString() + ";" + existingProfile.UpCamera.z.ToString());
+            iniLines.Add("YMagCamera=" + existingProfile.YMagCamera.ToString());
+            iniLines.Add("FovCamera=" + existingProfile.FovCamera.ToString());
 
             foreach (X3G.CameraEntity camera in Planner.Document.Cameras.GetAllCameras())
             {
@@ -514,15 +514,15 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
                     X3G.GeVec3d centerCamera = new X3G.GeVec3d();
                     X3G.GeVec3d upCamera = new X3G.GeVec3d();
                     camera.GetLookAt(out eyeCamera, out centerCamera, out upCamera);
-                    command_line_list.Add("[Camera_" + camera.Name + "]");
-                    command_line_list.Add("EyeCamera=" + eyeCamera.x.ToString() + ";" + eyeCamera.y.ToString() + ";" + eyeCamera.z.ToString());
-                    command_line_list.Add("CenterCamera=" + centerCamera.x.ToString() + ";" + centerCamera.y.ToString() + ";" + centerCamera.z.ToString());
-                    command_line_list.Add("UpCamera=" + upCamera.x.ToString() + ";" + upCamera.y.ToString() + ";" + upCamera.z.ToString());
-                    command_line_list.Add("YMagCamera=" + camera.YMag.ToString());
-                    command_line_list.Add("FovCamera=" + camera.Fov.ToString());
+                    iniLines.Add("[Camera_" + camera.Name + "]");
+                    iniLines.Add("EyeCamera=" + eyeCamera.x.ToString() + ";" + eyeCamera.y.ToString() + ";" + eyeCamera.z.ToString());
+                    iniLines.Add("CenterCamera=" + centerCamera.x.ToString() + ";" + centerCamera.y.ToString() + ";" + centerCamera.z.ToString());
+                    iniLines.Add("UpCamera=" + upCamera.x.ToString() + ";" + upCamera.y.ToString() + ";" + upCamera.z.ToString());
+                    iniLines.Add("YMagCamera=" + camera.YMag.ToString());
+                    iniLines.Add("FovCamera=" + camera.Fov.ToString());
                     if (camera.Projection == X3G.CameraProjection.Orthographic)
                     {
-                        command_line_list.Add("Orthographic=" + true.ToString());
+                        iniLines.Add("Orthographic=" + true.ToString());
                     }
                 }
             }
@@ -531,7 +531,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
                 gcpProfile.Name = profileFinalName; // Saving the Profile with a new Unique Name if existing one is duplicate
 
                 gcpProfile.Saved = true;
-                System.IO.File.WriteAllLines(profilePath, command_line_list);
+                System.IO.File.WriteAllLines(profilePath, iniLines);
                 if (gcpProfile.Renderer == (int)GCPProfile.GCPRenderers.OSPRay)
                 {
                     string templateOld = Path.Combine(profilesDir, oldProfileName + profileOSPRayExt);
@@ -579,16 +579,16 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
                 }
             } while (System.IO.File.Exists(configPath));
 
-            List<string> command_line_list = new List<string>();
-            command_line_list.Add("[Traversal]");
-            command_line_list.Add("Properties=" + existingProfile.Properties.ToString());
-            command_line_list.Add("PropValues=" + existingProfile.PropValues.ToString());
-            command_line_list.Add("Option=" + existingProfile.Option);
+            List<string> iniLines = new List<string>();
+            iniLines.Add("[Traversal]");
+            iniLines.Add("Properties=" + existingProfile.Properties.ToString());
+            iniLines.Add("PropValues=" + existingProfile.PropValues.ToString());
+            iniLines.Add("Option=" + existingProfile.Option);
            
             try
             {
                 gcpConfig.Name = configFinalName; // Saving the Profile with a new Unique Name if existing one is duplicate
-                System.IO.File.WriteAllLines(configPath, command_line_list);
+                System.IO.File.WriteAllLines(configPath, iniLines);
             }
             catch
             { }
@@ -616,29 +616,29 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
             }
             string profilePath = Path.Combine(profilesDir, profile.Name + profileExt);
           
-            List<string> command_line_list = new List<string>();
-            command_line_list.Add("[Image]");
-            command_line_list.Add("Renderer=" + profile.Renderer.ToString());
-            command_line_list.Add("ViewFrom=" + profile.ViewFrom.ToString());
-            command_line_list.Add("CameraName=" + profile.CameraName);
-            command_line_list.Add("RenderStyle=" + profile.RenderStyle.ToString());
-            command_line_list.Add("ImageFormat=" + profile.ImageFormat.ToString());
-            command_line_list.Add("Transparent=" + profile.Transparent.ToString());
-            command_line_list.Add("FixedResolution=" + profile.FixedResolution.ToString());
-            command_line_list.Add("MaxRes=" + profile.MaxRes.ToString());
-            command_line_list.Add("Width=" + profile.Width.ToString());
-            command_line_list.Add("Height=" + profile.Height.ToString());
-            command_line_list.Add("ZoomToExtents=" + profile.ZoomToExtents.ToString());
-            command_line_list.Add("ZoomFactor=" + profile.ZoomFactor.ToString());
-            command_line_list.Add("ShadowPlaneEnabled=" + profile.ShadowPlaneEnabled.ToString());
-            command_line_list.Add("Orthographic=" + profile.Orthographic.ToString());
-            command_line_list.Add("TrueToScale=" + profile.TrueToScale.ToString());
-            command_line_list.Add("GravitySpace=" + profile.GravitySpace.ToString());
-            command_line_list.Add("EyeCamera=" + profile.EyeCamera.x.ToString() + ";" + profile.EyeCamera.y.ToString() + ";" + profile.EyeCamera.z.ToString());
-            command_line_list.Add("CenterCamera=" + profile.CenterCamera.x.ToString() + ";" + profile.CenterCamera.y.ToString() + ";" + profile.CenterCamera.z.ToString());
-            command_line_list.Add("UpCamera=" + profile.UpCamera.x.ToString() + ";" + profile.UpCamera.y.ToString() + ";" + profile.UpCamera.z.ToString());
-            command_line_list.Add("YMagCamera=" + profile.YMagCamera.ToString());
-            command_line_list.Add("FovCamera=" + profile.FovCamera.ToString());
+            List<string> iniLines = new List<string>();
+            iniLines.Add("[Image]");
+            iniLines.Add("Renderer=" + profile.Renderer.ToString());
+            iniLines.Add("ViewFrom=" + profile.ViewFrom.ToString());
+            iniLines.Add("CameraName=" + profile.CameraName);
+            iniLines.Add("RenderStyle=" + profile.RenderStyle.ToString());
+            iniLines.Add("ImageFormat=" + profile.ImageFormat.ToString());
+            iniLines.Add("Transparent=" + profile.Transparent.ToString());
+            iniLines.Add("FixedResolution=" + profile.FixedResolution.ToString());
+            iniLines.Add("MaxRes=" + profile.MaxRes.ToString());
+            iniLines.Add("Width=" + profile.Width.ToString());
+            iniLines.Add("Height=" + profile.Height.ToString());
+            iniLines.Add("ZoomToExtents=" + profile.ZoomToExtents.ToString());
+            iniLines.Add("ZoomFactor=" + profile.ZoomFactor.ToString());
+            iniLines.Add("ShadowPlaneEnabled=" + profile.ShadowPlaneEnabled.ToString());
+            iniLines.Add("Orthographic=" + profile.Orthographic.ToString());
+            iniLines.Add("TrueToScale=" + profile.TrueToScale.ToString());
+            iniLines.Add("GravitySpace=" + profile.GravitySpace.ToString());
+            iniLines.Add("EyeCamera=" + profile.EyeCamera.x.ToString() + ";" + profile.EyeCamera.y.ToString() + ";" + profile.EyeCamera.z.ToString());
+            iniLines.Add("CenterCamera=" + profile.CenterCamera.x.ToString() + ";" + profile.CenterCamera.y.ToString() + ";" + profile.CenterCamera.z.ToString());
+            iniLines.Add("UpCamera=" + profile.UpCamera.x.ToString() + ";" + profile.UpCamera.y.ToString() + ";" + profile.UpCamera.z.ToString());
+            iniLines.Add("YMagCamera=" + profile.YMagCamera.ToString());
+            iniLines.Add("FovCamera=" + profile.FovCamera.ToString());
 
             foreach (X3G.CameraEntity camera in Planner.Document.Cameras.GetAllCameras())
             {
@@ -648,21 +648,21 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
                     X3G.GeVec3d centerCamera = new X3G.GeVec3d();
                     X3G.GeVec3d upCamera = new X3G.GeVec3d();
                     camera.GetLookAt(out eyeCamera, out centerCamera, out upCamera);
-                    command_line_list.Add("[Camera_" + camera.Name + "]");
-                    command_line_list.Add("EyeCamera=" + eyeCamera.x.ToString() + ";" + eyeCamera.y.ToString() + ";" + eyeCamera.z.ToString());
-                    command_line_list.Add("CenterCamera=" + centerCamera.x.ToString() + ";" + centerCamera.y.ToString() + ";" + centerCamera.z.ToString());
-                    command_line_list.Add("UpCamera=" + upCamera.x.ToString() + ";" + upCamera.y.ToString() + ";" + upCamera.z.ToString());
-                    command_line_list.Add("YMagCamera=" + camera.YMag.ToString());
-                    command_line_list.Add("FovCamera=" + camera.Fov.ToString());
+                    iniLines.Add("[Camera_" + camera.Name + "]");
+                    iniLines.Add("EyeCamera=" + eyeCamera.x.ToString() + ";" + eyeCamera.y.ToString() + ";" + eyeCamera.z.ToString());
+                    iniLines.Add("CenterCamera=" + centerCamera.x.ToString() + ";" + centerCamera.y.ToString() + ";" + centerCamera.z.ToString());
+                    iniLines.Add("UpCamera=" + upCamera.x.ToString() + ";" + upCamera.y.ToString() + ";" + upCamera.z.ToString());
+                    iniLines.Add("YMagCamera=" + camera.YMag.ToString());
+                    iniLines.Add("FovCamera=" + camera.Fov.ToString());
                     if (camera.Projection == X3G.CameraProjection.Orthographic)
                     {
-                        command_line_list.Add("Orthographic=" + true.ToString());
+                        iniLines.Add("Orthographic=" + true.ToString());
                     }
                 }
             }
             try
             {
-                System.IO.File.WriteAllLines(profilePath, command_line_list);
+                System.IO.File.WriteAllLines(profilePath, iniLines);
                 profile.Saved = true;
             }
             catch (Exception)
@@ -681,15 +681,15 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
    
             string configPath = Path.Combine(configsDir, profile.Name + configExt);
 
-            List<string> command_line_list = new List<string>();
-            command_line_list.Add("[Traversal]");
-            command_line_list.Add("Properties=" + profile.Properties.ToString());
-            command_line_list.Add("PropValues=" + profile.PropValues.ToString());
-            command_line_list.Add("Option=" + profile.Option);
+            List<string> iniLines = new List<string>();
+            iniLines.Add("[Traversal]");
+            iniLines.Add("Properties=" + profile.Properties.ToString());
+            iniLines.Add("PropValues=" + profile.PropValues.ToString());
+            iniLines.Add("Option=" + profile.Option);
             
             try
             {
-                File.WriteAllLines(configPath, command_line_list);
+                File.WriteAllLines(configPath, iniLines);
             }
             catch (Exception)
             {
