@@ -411,25 +411,25 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
                               select info.Name)
                     .ToArray();
 
-                List<string> series_neu = new List<string>();
+                List<string> regions = new List<string>();
                 List<string> to_delete = new List<string>();
 
-                series_neu.AddRange(series);
+                regions.AddRange(series);
 
-                foreach (string s1 in series_neu)
+                foreach (string region in regions)
                 {
-                    if (string.IsNullOrEmpty(Regex.Replace(s1, @"[0-9]", string.Empty)))
+                    if (string.IsNullOrEmpty(Regex.Replace(region, @"[0-9]", string.Empty)))
                     {
-                        to_delete.Add(s1);
+                        to_delete.Add(region);
                     }
                 }
 
                 foreach (string del in to_delete)
                 {
-                    series_neu.Remove(del);
+                    regions.Remove(del);
                 }
 
-                distribution_regions = series_neu.ToArray();
+                distribution_regions = regions.ToArray();
 
             }
 
@@ -765,10 +765,10 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
         {
             string result = text;
 
-            int secFind = result.IndexOf("\"", 0, 1);
-            int thirdFind = result.IndexOf("\"", 1, result.Length - 1);
+            int openingQuote = result.IndexOf("\"", 0, 1);
+            int closingQuote = result.IndexOf("\"", 1, result.Length - 1);
 
-            if (secFind == 0 && thirdFind == (result.Length - 1))
+            if (openingQuote == 0 && closingQuote == (result.Length - 1))
             {
                 result = result.Substring(1, result.Length - 2);
             }
