@@ -615,22 +615,22 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
                 myQueue = new Queue();
 
                 TreeNode first = m_firstNode ?? e.Node;
-                TreeNode seconds = e.Node;
+                TreeNode second = e.Node;
 
                 int iFirst = GetIndex(first);
-                int iSeconds = GetIndex(seconds);
+                int iSecond = GetIndex(second);
 
-                if (iFirst > iSeconds)
+                if (iFirst > iSecond)
                 {
                     TreeNode tmp = first;
-                    first = seconds;
-                    seconds = tmp;
+                    first = second;
+                    second = tmp;
 
                     iFirst = GetIndex(first);
-                    iSeconds = GetIndex(seconds);
+                    iSecond = GetIndex(second);
                 }
 
-                GetNode(Root, iFirst, iSeconds);
+                GetNode(Root, iFirst, iSecond);
 
                 foreach (TreeNode node in myQueue)
                     if (!m_coll.Contains(node))
@@ -698,7 +698,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
 
         private string GetProfile(TreeNode node)
         {
-            bool flag = false;
+            bool varies = false;
             var obj = (GCPMan) node.Tag;
             var current = obj.Profile;
 
@@ -711,13 +711,13 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
                     {
                         if (article.Profile != current)
                         {
-                            flag = true;
+                            varies = true;
                             break;
                         }
                     }
                 }
 
-                obj.Profile = flag ? Res.Res.sMsg_ProfileVaries : current;
+                obj.Profile = varies ? Res.Res.sMsg_ProfileVaries : current;
             }
 
             if (obj.isProgram && obj.Childrens.Count > 0)
@@ -728,15 +728,15 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
                 {
                     if (article.Profile != current)
                     {
-                        flag = true;
+                        varies = true;
                         break;
                     }
                 }
 
-                obj.Profile = flag ? Res.Res.sMsg_ProfileVaries : current;
+                obj.Profile = varies ? Res.Res.sMsg_ProfileVaries : current;
             }
 
-            return flag ? Res.Res.sMsg_ProfileVaries : current;
+            return varies ? Res.Res.sMsg_ProfileVaries : current;
         }
 
         private IList GetSelectedObjects()
@@ -753,7 +753,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
 
         private string GetConfig(TreeNode node)
         {
-            bool flag = false;
+            bool varies = false;
             var obj = (GCPMan) node.Tag;
             var current = obj.Config;
 
@@ -766,14 +766,14 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
                     {
                         if (article.Config != current)
                         {
-                            flag = true;
+                            varies = true;
                             break;
                         }
                     }
                 }
 
 
-                obj.Config = flag ? Res.Res.sMsg_ConfigVaries : current;
+                obj.Config = varies ? Res.Res.sMsg_ConfigVaries : current;
             }
 
             if (obj.isProgram && obj.Childrens.Count > 0)
@@ -783,15 +783,15 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
                 {
                     if (article.Config != current)
                     {
-                        flag = true;
+                        varies = true;
                         break;
                     }
                 }
 
-                obj.Config = flag ? Res.Res.sMsg_ConfigVaries : current;
+                obj.Config = varies ? Res.Res.sMsg_ConfigVaries : current;
             }
 
-            return flag ? Res.Res.sMsg_ConfigVaries : current;
+            return varies ? Res.Res.sMsg_ConfigVaries : current;
         }
 
         private IList GetExpandedObjects()
@@ -949,15 +949,15 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
                 return true;
 
             TreeNode p = childNode;
-            bool flag = false;
+            bool found = false;
 
-            while (!flag && p != null)
+            while (!found && p != null)
             {
                 p = p.Parent;
-                flag = (p == parentNode);
+                found = (p == parentNode);
             }
 
-            return flag;
+            return found;
         }
 
         protected void paintSelectedNodes() // for selection
@@ -1030,45 +1030,45 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
             var ptObj = (GCPMan) pt.Tag;
             int iStatus = 0;
             int nodeCount = pt.Nodes.Count;
-            int tmp = 0;
+            int firstStatus = 0;
 
             if (nodeCount > 0)
             {
-                tmp = ((GCPMan) pt.Nodes[0].Tag).isChecked ? 2 : 0; // test ok
+                firstStatus = ((GCPMan) pt.Nodes[0].Tag).isChecked ? 2 : 0; // test ok
                 if (pt.Nodes[0].Nodes.Count > 0)
                 {
-                    tmp = ((GCPMan) pt.Nodes[0].Tag).checkStatus;
+                    firstStatus = ((GCPMan) pt.Nodes[0].Tag).checkStatus;
                 }
-                iStatus = tmp;
-                ptObj.checkStatus = tmp;
+                iStatus = firstStatus;
+                ptObj.checkStatus = firstStatus;
             }
 
-            if (tmp == 1)
+            if (firstStatus == 1)
             {
                 ptObj.checkStatus = 1;
                 SetParentStatus(pt);
                 return;
             }
 
-            bool tmpflag = true;
-            bool tmpflag2 = true;
-            bool value = false;
+            bool allChecked = true;
+            bool allUnchecked = true;
+            bool mixed = false;
 
             foreach (TreeNode nd in pt.Nodes)
             {
                 var nodeObj = (GCPMan) nd.Tag;
 
                 if (nodeObj.isChecked)
-                    tmpflag2 = false;
+                    allUnchecked = false;
                 else
-                    tmpflag = false;
+                    allChecked = false;
 
 
                 if (iStatus != nodeObj.checkStatus)
                 {
                     iStatus = 1;
                     ptObj.checkStatus = 1;
-                    value = true;
+                    mixed = true;
                     break;
                 }
             }
@@ -1076,14 +1076,14 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
             pt.Checked = false;
             ptObj.checkStatus = 0;
             ptObj.isChecked = false;
-            if (tmpflag)
+            if (allChecked)
             {
                 pt.Checked = true;
                 ptObj.checkStatus = 2;
                 ptObj.isChecked = true;
             }
 
-            if (((!tmpflag && !tmpflag2)) || value)
+            if (((!allChecked && !allUnchecked)) || mixed)
             {
                 ptObj.checkStatus = 1;
             }
@@ -1236,12 +1236,12 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
 
             foreach (TreeNode node in Root.Nodes)
             {
-                var tmpObj = (GCPMan) node.Tag;
-                if (!isFiltered || (!tmpObj.isManufacturer && !tmpObj.isProgram))
+                var nodeObj = (GCPMan) node.Tag;
+                if (!isFiltered || (!nodeObj.isManufacturer && !nodeObj.isProgram))
                 {
                     node.Checked = true;
-                    tmpObj.checkStatus = 2;
-                    tmpObj.isChecked = true;
+                    nodeObj.checkStatus = 2;
+                    nodeObj.isChecked = true;
                     CheckAllNodes(node.Nodes);
                 }
             }
@@ -1265,12 +1265,12 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
 
             foreach (TreeNode node in Root.Nodes)
             {
-                var tmpObj = (GCPMan) node.Tag;
-                if (!isFiltered || (!tmpObj.isManufacturer && !tmpObj.isProgram))
+                var nodeObj = (GCPMan) node.Tag;
+                if (!isFiltered || (!nodeObj.isManufacturer && !nodeObj.isProgram))
                 {
                     node.Checked = false;
-                    tmpObj.checkStatus = 0;
-                    tmpObj.isChecked = false;
+                    nodeObj.checkStatus = 0;
+                    nodeObj.isChecked = false;
                     UncheckAllNodes(node.Nodes);
                 }
             }
