@@ -389,12 +389,10 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
 
                     if (!isControlPressed && !isShiftPressed)
                     {
-                        var tn = e.Node;
-
                         if (e.Button == MouseButtons.Left)
                         {
                             m_coll.Clear();
-                            m_coll.Add(tn);
+                            m_coll.Add(e.Node);
                         }
                     }
                 }
