@@ -256,11 +256,11 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
             if (e.Bounds.Height < 1 || e.Bounds.Width < 1)
                 return;
 
-            int width;
+            int profileX;
             int offsetX;
-            int offsetY = 20;
+            int configX = 20;
             int imageX;
-            int imageY; 
+            int padX; 
             int size = 16;   // image size
 
             TreeView tView = (TreeView)sender;
@@ -292,8 +292,8 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
 
             offsetX = e.Bounds.X + 20 + size;
 
-            width = colArticles.Width + splitArticles.Width;
-            offsetY = width + colProfile.Width + splitProfile.Width;
+            profileX = colArticles.Width + splitArticles.Width;
+            configX = profileX + colProfile.Width + splitProfile.Width;
 
             if (!string.IsNullOrEmpty(name))
                 name = Utils.TrimStringToTextLength(name, font, colArticles.Width - 50 - 20 * e.Node.Level);
@@ -306,9 +306,9 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
 
             // draw background for selected node
             imageX = size;
-            imageY = 3;
+            padX = 3;
 
-            bounds = new Rectangle(new Point(e.Bounds.X + imageY + imageX, e.Bounds.Y + 1), new Size(size, size));
+            bounds = new Rectangle(new Point(e.Bounds.X + padX + imageX, e.Bounds.Y + 1), new Size(size, size));
 
             if (m_coll.Contains(e.Node))
             {
@@ -322,7 +322,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
                 Image imgPM = null;
                 Rectangle boundsPM;
 
-                boundsPM = new Rectangle(new Point(bounds.X + 5 - imageY - imageX, e.Bounds.Y + 3), new Size(9, 9));                
+                boundsPM = new Rectangle(new Point(bounds.X + 5 - padX - imageX, e.Bounds.Y + 3), new Size(9, 9));                
 
                 imgPM = mImgList_PlusMinus.Images[1];
                 if (e.Node.IsExpanded)
@@ -344,15 +344,15 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
 
                 if (lastRootNode != null && !NodeContainsChild(lastRootNode, e.Node))
                 {
-                    Rectangle xRect = new Rectangle(new Point(bounds.X + imageY - imageX, e.Bounds.Y + 1), new Size(14, 14));
-                    e.Graphics.DrawLine(pen, new Point(xRect.X - size - (imageY + size) * (e.Node.Level - 2), xRect.Y - 1), new Point(xRect.X - size - (imageY + size) * (e.Node.Level - 2), xRect.Y + 16));
+                    Rectangle xRect = new Rectangle(new Point(bounds.X + padX - imageX, e.Bounds.Y + 1), new Size(14, 14));
+                    e.Graphics.DrawLine(pen, new Point(xRect.X - size - (padX + size) * (e.Node.Level - 2), xRect.Y - 1), new Point(xRect.X - size - (padX + size) * (e.Node.Level - 2), xRect.Y + 16));
                 }
             }
 
             // draw left branch lines
             if (e.Node.Nodes.Count == 0 && e.Node.Parent != null)
             {
-                Rectangle xRect = new Rectangle(new Point(bounds.X + imageY - imageX, e.Bounds.Y + 1), new Size(14, 14));
+                Rectangle xRect = new Rectangle(new Point(bounds.X + padX - imageX, e.Bounds.Y + 1), new Size(14, 14));
                 e.Graphics.DrawLine(pen, new Point(xRect.X + 3, xRect.Y + 7), new Point(xRect.X + 12, xRect.Y + 7));
                 e.Graphics.DrawLine(pen, new Point(xRect.X + 3, xRect.Y + 7), new Point(xRect.X + 3, xRect.Y - 2));
 
@@ -387,8 +387,8 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
 
             // draw description text, profile and configs
             e.Graphics.DrawString(name, font, Brushes.Black, offsetX, e.Bounds.Y);
-            e.Graphics.DrawString(profile, font, Brushes.Black, width, e.Bounds.Y);
-            e.Graphics.DrawString(config, font, Brushes.Black, offsetY, e.Bounds.Y);
+            e.Graphics.DrawString(profile, font, Brushes.Black, profileX, e.Bounds.Y);
+            e.Graphics.DrawString(config, font, Brushes.Black, configX, e.Bounds.Y);
         }
 
         private void PELNEZATreeViewOBX_AfterSelect(object sender, TreeViewEventArgs e)
@@ -519,9 +519,9 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
             {
                 firstProfile = parentNode.Childrens[0].Profile;
 
-                foreach (GCPManOBX node2 in parentNode.Childrens)
+                foreach (GCPManOBX child in parentNode.Childrens)
                 {
-                    if (node2.Profile != firstProfile)
+                    if (child.Profile != firstProfile)
                     {
                         bFlag = true;
                         break;
@@ -539,16 +539,16 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
 
         public bool NodeContainsChild(TreeNode node, TreeNode child)
         {
-            bool flag = false;
+            bool contains = false;
             
             if (node == child)
-                flag = true;
+                contains = true;
 
             foreach (TreeNode childNode in node.Nodes)
                 if (NodeContainsChild(childNode, child))
-                    flag = true;
+                    contains = true;
 
-            return flag;
+            return contains;
         }
 
         public void CheckRoots()
@@ -598,14 +598,14 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
 
         private void GetExpandedObjects(TreeNode node)
         {
-            foreach (TreeNode root in node.Nodes)
+            foreach (TreeNode child in node.Nodes)
             {
                 // Add to the list
-                if (root.IsExpanded)
-                    mTmpObjects.Add(root);
+                if (child.IsExpanded)
+                    mTmpObjects.Add(child);
                 
                 // Recursivity to childrens nodes
-                GetExpandedObjects(root);
+                GetExpandedObjects(child);
             }
         }
 
@@ -879,10 +879,10 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
             {
                 Color colBack = tn.TreeView.BackColor;
                 Color colFore = tn.TreeView.ForeColor;
-                foreach (TreeNode tn2 in m_coll)
+                foreach (TreeNode node in m_coll)
                 {
-                    tn2.BackColor = colBack;
-                    tn2.ForeColor = colFore;
+                    node.BackColor = colBack;
+                    node.ForeColor = colFore;
                 }
             }
         }      
@@ -986,12 +986,12 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
 
         public int FilterTree(string text)
         {
-            int l = 0;
+            int totalResults = 0;
             this.FilterText = text.ToUpper();
 
             // Exit if text is empty
             if (string.IsNullOrEmpty(text))
-                return l;
+                return totalResults;
 
             IList<TreeNode> allObj = GetAllNodes(Nodes).Reverse().ToList();
             
@@ -1003,12 +1003,12 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
                 // It is an article, search the text
                 if(n.isArticle)
                     if (n.name.ToUpper().Contains(text.ToUpper()) || n.varCode.ToUpper().Contains(text.ToUpper()))                        
-                        l++;
+                        totalResults++;
             }
 
             // Nothing to filter, exit...
-            if (l == 0)
-                return l;
+            if (totalResults == 0)
+                return totalResults;
 
             this.BeginUpdate();
 
@@ -1058,7 +1058,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
 
             this.EndUpdate();
 
-            return l;
+            return totalResults;
         }
 
         public string SaveState()
