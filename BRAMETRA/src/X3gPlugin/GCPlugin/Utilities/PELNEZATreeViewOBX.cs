@@ -287,7 +287,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
             if (currentObject.isFolder)
                 name = currentObject.folderName;
 
-            profile = GetProfile(e.Node); ;            
+            profile = GetProfile(e.Node);            
             config = currentObject.Config;
 
             offsetX = e.Bounds.X + 20 + size;
@@ -571,8 +571,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
 
             foreach (TreeNode node in SelectedNodes)
             {
-                GCPManOBX tmp = (GCPManOBX)node.Tag;
-                list.Add(tmp);
+                list.Add((GCPManOBX)node.Tag);
             }
 
             return list.AsReadOnly();
