@@ -195,36 +195,36 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
         {
             List<GCPMan> models = new List<GCPMan>();
             List<GCPMan> programs = new List<GCPMan>();
-            List<GCPMan> manfacturers = new List<GCPMan>();
+            List<GCPMan> manufacturers = new List<GCPMan>();
 
             if (articles == null)
                 return models;
 
-            foreach (var a in articles)
+            foreach (var article in articles)
             {
                 var pmodel = new GCPMan();
                 pmodel.isProgram = true;
-                pmodel.name = a.program;
-                pmodel.program = a.program;
-                pmodel.manufacturer = a.manufacturer;
-                pmodel.programName = a.programName;
-                pmodel.catType = a.catType;
+                pmodel.name = article.program;
+                pmodel.program = article.program;
+                pmodel.manufacturer = article.manufacturer;
+                pmodel.programName = article.programName;
+                pmodel.catType = article.catType;
 
                 programs.Add(pmodel);
 
                 var mmodel = new GCPMan();
                 mmodel.isManufacturer = true;
-                mmodel.name = a.manufacturer;
-                mmodel.manufacturer = a.manufacturer;
-                mmodel.programName = a.programName;
-                manfacturers.Add(mmodel);
+                mmodel.name = article.manufacturer;
+                mmodel.manufacturer = article.manufacturer;
+                mmodel.programName = article.programName;
+                manufacturers.Add(mmodel);
             }
 
             // Iterate over programs and search for a relative program
             // of the given item and add it to the program.
 
             // First build a list of manufacturers with no duplications
-            var mans = manfacturers
+            var mans = manufacturers
                          .GroupBy(p => p.manufacturer)
                          .Select(g => g.First())
                          .ToList();
@@ -414,9 +414,9 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Utilities
             articleFinal = GetArticleNr(xElement, "final");
             varCode = GetArticleNr(xElement, "varcode");
             shortText = GetText(xElement, "short");
-            string deflang = PluginMain.FDlm.GetMan(manufacturerId);
-            catPackageName = PluginMain.FDlm.GetCatalogPackageName(deflang, article);
-            catVersionedName = PluginMain.FDlm.GetArticlePackageName(deflang, article);
+            string manName = PluginMain.FDlm.GetMan(manufacturerId);
+            catPackageName = PluginMain.FDlm.GetCatalogPackageName(manName, article);
+            catVersionedName = PluginMain.FDlm.GetArticlePackageName(manName, article);
             catArticle = GetArticleNr(xElement, "base");
             catVarCode = GetArticleNr(xElement, "varcode");
             majorVersion = GetCatalogInfo(xElement, "version");
