@@ -142,7 +142,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin.Views
                 {
                     // This should really never happen!
                     MessageBox.Show(string.Format(Res.Res.sMsg_Profile_MissingProfileInfoRender, profileState),
-                        Res.Res.sMsg_Profile_MissingProfiles, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                        Res.Res.sMsg_Profile_MissingProfiles, MessageBoxButtons.OK, MessageBoxIcon.Information);
 
                     String defaultProfile = PluginMain.FProfileManager.predefinedProfiles[0];
                     thisProfile = PluginMain.FProfileManager.LoadProfile(defaultProfile, isGlobalProfile);
