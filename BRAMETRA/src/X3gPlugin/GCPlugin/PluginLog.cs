@@ -14,7 +14,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin
         // Configure logging framework.
         // Tries to apply given configuration file, if not found or given, uses a default one logging only to plugin location.
         // 
-        //  see BRAMETRALogging.AppendConfiguration
+        //  see NLoggerFactory.AppendConfiguration
         public static void Initialize()
         {
             // configure with package
@@ -32,7 +32,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin
 
         // Convenience method for getting loggers without explicit using-clause import.
         // 
-        // see BRAMETRALogging.GetLogger
+        // see LoggingFramework.GetLogger
         public static ILogger GetLogger()
         {
             return GetLogger("X3G-PELNEZA");
@@ -40,7 +40,7 @@ namespace BRAMETRA.X3gPlugin.GCPlugin
 
         // Convenience method for getting loggers without explicit using-clause import.
         // 
-        // see BRAMETRALogging.GetLogger
+        // see LoggingFramework.GetLogger
         public static ILogger GetLogger(string name)
         {
             return LoggingFramework.GetLogger(name);
